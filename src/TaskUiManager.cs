@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Shows AllTasks as pooled rows under contentPanel. Rebuilding always returns every row and then
+/// takes them out again.
+/// </summary>
+public class TaskUiManager : MonoBehaviour
+{
+    public ObjectPooling objectPooling;
+
+    public List<TaskMeta> AllTasks;
+    public Transform contentPanel;
+
+    private void OnEnable()
+    {
+        // Clears leftover rows before adding them again, so a re-enable does not show the rows
+        // twice.
+        if (AllTasks.Count > 0)
+        {
+            
+            RemoveElements();
+        }
+        if (AllTasks.Count > 0)
+        {
+            AddElements();
+        }
+            
+    }
+    private void OnDisable()
+    {
+        if (AllTasks.Count > 0)
+        {
+            RemoveElements();
+        }
+        
+    }
+    private void OnSetupTask(TaskMeta taskMeta)
+    {
+        GameObject targetPool = objectPooling.GetPooledObject();
+        targetPool.transform.parent = contentPanel;
+        targetPool.transform.localScale = Vector3.one;
+
+        targetPool.GetComponent<SetupTaskUI>().OnSetupTask(taskMeta, TaskUIType.InGame, this);
+        targetPool.SetActive(true);
+    }
+    private void AddElements()
+    {
+        foreach (TaskMeta item in AllTasks)
+        {
+            OnSetupTask(item);           
+        }
+    }
+    private void RemoveElements()
+    {
+        foreach (TaskMeta item in AllTasks)
+        {
+            // Always takes child 0. This relies on the return moving the row out from under
+            // contentPanel, and on there being at least one row for each task.
+            GameObject pool = contentPanel.GetChild(0).gameObject;
+            objectPooling.ReturnPooledObject(pool);
+        }
+    }
+    public void OnUpdateTaskMeta(int count,Task_Type taskType)
+    {
+        foreach (TaskMeta item in AllTasks)
+        {
+            if(item.Type == taskType)
+            {       
+                
+                // Progress is only ever lowered here, never raised, so the task counts down toward
+                // the count passed in.
+                if(count <= item.CurrentProgress)
+                {
+                    item.CurrentProgress = count;
+                }
+                if(item.CurrentProgress == item.TotalProgress)
+                {
+                    print("is done...");
+                    item.IsDone = true;
+                }
+            }
+        }
+        RemoveElements();
+        AddElements();
+
+    }
+    // assign all tasks
+    public void AddTasks(List<TaskMeta> allTasks)
+    {
+        print("Add tasks");
+        if(AllTasks.Count > 0)
+        {
+            RemoveElements();
+            AllTasks = null;
+        }
+        
+        AllTasks = allTasks;
+        if(AllTasks.Count > 0)
+        {
+            AddElements();
+        }
+        
+    }
+}

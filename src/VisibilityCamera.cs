@@ -1,0 +1,25 @@
+using System.Collections;
+using UnityEngine;
+
+public class VisibilityCamera : MonoBehaviour
+{
+    private Renderer[] renderers;
+
+    void Start()
+    {
+        // Renderers are gathered once, so children added later are never checked.
+        renderers = GetComponentsInChildren<Renderer>();
+        StartCoroutine(CheckVisibility());
+    }
+
+    IEnumerator CheckVisibility()
+    {
+        // The loop ends once this component is disabled.
+        while (this.enabled)
+        {
+            foreach (var renderer in renderers)
+                renderer.enabled = renderer.isVisible;
+            yield return null;
+        }
+    }
+}
