@@ -68,8 +68,8 @@ public class CameraHandler : MonoBehaviour
             {
                 tempPos.y = midPoint;
             }
-            // Only tempPos.y is ever set, so X and Z add nothing.
-            transform.localPosition = transform.localPosition + tempPos;
+            // Only tempPos.y is ever set, so local Y becomes it and X and Z stay.
+            transform.localPosition = new Vector3(transform.localPosition.x, tempPos.y, transform.localPosition.z);
         }
     }
 }

@@ -91,13 +91,13 @@ public class CheckDailyBonuns : MonoBehaviour
 
         PlayerPrefs.SetInt("CurrentGiftCollected", temp_CurrentGiftCollected + 1);
 
-        int temp_gold = PlayerPrefs.GetInt("Dollars", 0);
+        int temp_gold = PlayerPrefs.GetInt("TotalCash", 0);
         print("cash before addition is : " + temp_gold);
         temp_gold = temp_gold + reward;
-        // Needs a MenuController on this same object.
-        StartCoroutine(GetComponent<MenuController>().showAddCurrencyParticles(Vector3.zero, reward, 0f) );
+        // Needs a MainMenuController on this same object.
+        StartCoroutine(GetComponent<MainMenuController>().showAddCurrencyParticles(Vector3.zero, reward, 0f) );
 
-        temp_gold = PlayerPrefs.GetInt("Dollars", 0);
+        temp_gold = PlayerPrefs.GetInt("TotalCash", 0);
         print("current after addition is : " + temp_gold);
         // The seventh claim reads 6 here, so the count goes back to 0 and a new cycle starts.
         if (temp_CurrentGiftCollected >= 6)   // means all seven gifts have been collected

@@ -54,6 +54,7 @@ public class Enemy_Controller : MonoBehaviour {
     public bool Dead;
     [SerializeField]
     private float Enemy_Health=100;
+    private float Enemy_Start_Health;
     public Animator Enemy_Anim;
     public NavMeshAgent Enemy_Nav;
 
@@ -90,6 +91,7 @@ public class Enemy_Controller : MonoBehaviour {
     // Use this for initialization
     void Start()  {
 
+        Enemy_Start_Health = Enemy_Health;
         if (EC == null) {
             EC = this;
         }
@@ -484,6 +486,7 @@ public class Enemy_Controller : MonoBehaviour {
         R_Bullet.layer = 17;
         Vector3 D_P = Player.transform.position - R_Bullet.transform.position;
         D_P = D_P.normalized;
+        R_Bullet.transform.forward = D_P;
         // Invoked by name, so renaming Kill_Flash stops the flash from being hidden; it shows for
         // 0.05 s.
         Invoke("Kill_Flash", .05f);
@@ -501,6 +504,7 @@ public class Enemy_Controller : MonoBehaviour {
         R_Bullet.layer = 17;
         Vector3 D_P = Player.transform.position - R_Bullet.transform.position;
         D_P = D_P.normalized;
+        R_Bullet.transform.forward = D_P;
         Invoke("Kill_Flash_Boss", .05f);
     }
 
@@ -517,6 +521,7 @@ public class Enemy_Controller : MonoBehaviour {
         P_Bullet.layer = 17;
         Vector3 D_P = Player.transform.position - P_Bullet.transform.position;
         D_P = D_P.normalized;
+        P_Bullet.transform.forward = D_P;
         Invoke("Kill_P_Flash", .05f);
     }
 
@@ -544,9 +549,9 @@ public class Enemy_Controller : MonoBehaviour {
             Alert = true;
         }
 
-        // The bar drops relative to current health, not the starting 100: a 10-damage hit takes
-        // 0.1 at 100 health and 0.2 at 50.
-        healthSprite.fillAmount -= (D / Enemy_Health);
+        // The bar shows the health left of the starting health: a 10-damage hit takes 0.1 of a
+        // starting 100.
+        healthSprite.fillAmount = (Enemy_Health - D) / Enemy_Start_Health;
 
         // Root motion is off once the enemy has been alerted. A hit then restarts the attack cycle
         // and switches strafers to StandIdle.

@@ -184,8 +184,8 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Marks every DontKillCivilian task as done. The last call decides IsFail, and the default
-    /// call records a pass.
+    /// Marks every DontKillCivilian task as done. A failure stays, and the default call records a
+    /// pass only when no civilian was killed.
     /// </summary>
     public void UpdateCivilianUI(bool isFail = false)
     {
@@ -194,7 +194,7 @@ public class GameController : MonoBehaviour
             if (item.Type == Task_Type.DontKillCivilian)
             {
                 item.IsDone = true;
-                item.IsFail = isFail;
+                item.IsFail = item.IsFail || isFail;
             }
         }
 
@@ -356,13 +356,16 @@ public class GameController : MonoBehaviour
 
     public void updateGrenadeCount()
     {
+        grenadeText.text = grenadeCount.ToString();
     }
 
 	public void UpdateUI(int killedEnemies, int totalEnemies, bool isHeadshot, bool start)
     {
-        // Calls flagged as start are ignored, so nothing is counted before play.
+        uiController.UpdateEnemiesCounter(killedEnemies, totalEnemies);
+        // Calls flagged as start only show the counter, so nothing is counted before play.
         if (start)
         {
+            uiController.ShowTotalEnemies();
             return;
         }
         UpdateTaskData(false, isHeadshot);
@@ -492,11 +495,11 @@ public class GameController : MonoBehaviour
 
     public void SniperPopup()
     {
-        // YesButton is a static event, and this adds both handlers on every call. They remove
-        // themselves once fired.
+        // YesButton and NoButton are static events, and this adds a handler to each on every call.
+        // They remove themselves once fired.
         PopUpSystem.Instance.ShowPopUp("Take Sniper", "Watch Video", "No Thanks", "Enemies are too far. Watch video and get a sniper to take them down", null, false);
         PopUpSystem.YesButton += WatchVideo;
-        PopUpSystem.YesButton += EndPopup;
+        PopUpSystem.NoButton += EndPopup;
     }
 
     void WatchVideo()

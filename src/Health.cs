@@ -87,13 +87,12 @@ public class Health : MonoBehaviour
         {
             if (alive == false)
             {
-                // Respawn runs 5 seconds after death. Once alive, CancelInvoke drops every pending
-                // Invoke on this component, including damageShowerOff.
+                // Respawn runs 5 seconds after death. Once alive, only a pending Respawn is dropped.
                 Invoke("Respawn", 5);
             }
             else
             {
-                CancelInvoke();
+                CancelInvoke("Respawn");
             }
         }
 
@@ -224,7 +223,7 @@ public class Health : MonoBehaviour
     public void HealthGenerate()
     {
         health = health + 30;
-        // Capped at 100 regardless of maxHealth. For example, 85 + 30 = 115 becomes 100.
-        health = Mathf.Clamp(health, 0, 100);
+        // Capped at maxHealth. For example, 85 + 30 = 115 becomes 100 with maxHealth 100.
+        health = Mathf.Clamp(health, 0, maxHealth);
     }
 }

@@ -277,7 +277,7 @@ public class InputControl : MonoBehaviour
         }
 
         //Control if Slow walk
-        if (CrossPlatformInputManager.GetButton("ToggleMovement"))
+        if (CrossPlatformInputManager.GetButtonDown("ToggleMovement"))
         {
             AS_Script.ToggleRun = !AS_Script.ToggleRun;
         }

@@ -168,8 +168,7 @@ public class LevelHandler : MonoBehaviour
 		}
 		if (isLimitedTime)
 		{
-			            
-
+			RFPSUIController.SharedInstance.SetTotalTime(totalTime);
 		}
         
     }

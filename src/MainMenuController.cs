@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -40,6 +41,7 @@ public class MainMenuController : MonoBehaviour
     Animator infoAnim;
     public Text cashText;
     public Text goldText;
+    public GameObject coinsParticles;
     void Awake()
     {
     }
@@ -140,9 +142,11 @@ public class MainMenuController : MonoBehaviour
     }
     public void OnSoundVolumeChange()
     {
+        SoundController.Instance.soundVolume = soundSlider.value;
     }
     public void OnMusicVolumeChange()
     {
+        SoundController.Instance.musicVolume = musicSlider.value;
     }
 
     public void GooglePlayGames()
@@ -212,5 +216,17 @@ public class MainMenuController : MonoBehaviour
         tempGold += gold;
         PlayerPrefs.SetInt("TotalGold", tempGold);
         goldText.text = tempGold.ToString();
+    }
+    /// <summary>
+    /// Credits the amount at once, then plays the coin particles at the position after the delay.
+    /// </summary>
+    public IEnumerator showAddCurrencyParticles(Vector3 position, int amount, float delay)
+    {
+        SetTotalCash(amount);
+        yield return new WaitForSeconds(delay);
+        if (coinsParticles)
+        {
+            Destroy(Instantiate(coinsParticles, position, Quaternion.identity), 2f);
+        }
     }
 }

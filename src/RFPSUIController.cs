@@ -282,12 +282,11 @@ public class RFPSUIController : MonoBehaviour
 
         levelCompleteText.text = missionDetailes;
 
-        // The payout adds 10 per enemy and then doubles the whole saved balance. For example, 100
-        // saved with 5 enemies gives (100 + 50) * 2 = 300.
-        int dollars = PlayerPrefs.GetInt("Dollars", 0);
-        dollars += GameController.Instance.currentLevel.TotalEnemies * 10;
-        dollars = dollars * 2;
-        PlayerPrefs.SetInt("Dollars", dollars);
+        // The payout is 10 per enemy, doubled. For example, 100 saved with 5 enemies gives
+        // 100 + 50 * 2 = 200.
+        int dollars = PlayerPrefs.GetInt("TotalCash", 100);
+        dollars += GameController.Instance.currentLevel.TotalEnemies * 10 * 2;
+        PlayerPrefs.SetInt("TotalCash", dollars);
         // LevelsCleared only ever rises, so replaying an earlier level never lowers progress.
         if (PlayerPrefs.GetInt("LevelsCleared", 0) < Globals.currentLevelNumber)
         {
@@ -594,6 +593,7 @@ public class RFPSUIController : MonoBehaviour
     #region Cover System
     public void OnCoverButtonStatus(bool value)
     {
+        coverBtnUI.SetActive(value);
     }
 
 

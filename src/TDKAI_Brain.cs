@@ -363,10 +363,9 @@ public class TDKAI_Brain : MonoBehaviour
 
 	void SpeedChange()
 	{
-		// Compares against the product of the two ranges, not RunningRange alone; with the
-		// defaults 20 * 40 = 800 units. Beyond that the agent runs; within it, it walks, or moves
-		// at half run speed when its AISight is alerted.
-		if (Agent.remainingDistance < RunningRange * ShootingRange)
+		// Beyond RunningRange the agent runs; within it, it walks, or moves at half run speed
+		// when its AISight is alerted.
+		if (Agent.remainingDistance < RunningRange)
 		{
 			Agent.speed = GetComponentInChildren<AISight>().Alerted ? (RunSpeed / 2) : walkSpeed;
 		}

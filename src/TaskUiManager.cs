@@ -68,9 +68,8 @@ public class TaskUiManager : MonoBehaviour
             if(item.Type == taskType)
             {       
                 
-                // Progress is only ever lowered here, never raised, so the task counts down toward
-                // the count passed in.
-                if(count <= item.CurrentProgress)
+                // Progress only ever rises here, toward the count passed in.
+                if(count >= item.CurrentProgress)
                 {
                     item.CurrentProgress = count;
                 }

@@ -18,7 +18,7 @@ namespace SelnoRel
         // Use this for initialization
         void Start()
         {
-
+            Level("Game_Play");
         }
         /// <summary>
         /// Progress is shown only after one of the Level overloads has started a load.

@@ -138,7 +138,7 @@ namespace SelnoRel
 
         /// <summary>
         /// True only on the kill that finishes every earlier wave. For waves {3,2} at currentWave
-        /// 1, this is the kill where totalKilledEnemy is still 2, because OnEnemyDead has already
+        /// 1, this is the kill where totalKilledEnemy reaches 3, because OnEnemyDead has already
         /// counted the kill before checking.
         /// </summary>
         private bool GetNextWavePermission()
@@ -150,7 +150,7 @@ namespace SelnoRel
             }
             // An exact match is required, so a kill counted twice or skipped means this is never
             // true again.
-            if (nextWaveRequiredKill == totalKilledEnemy + 1)
+            if (nextWaveRequiredKill == totalKilledEnemy)
             {
                 print("Required Kills True :" + nextWaveRequiredKill);
                 return true;
