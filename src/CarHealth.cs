@@ -1,0 +1,17 @@
+using UnityEngine;
+
+// Health of a car; the car is destroyed when it runs out.
+public class CarHealth : MonoBehaviour
+{
+    public float health = 100f;
+
+    [PunRPC]
+    public void Takedamage(float damage)
+    {
+        health -= damage;
+        if (health <= 0)
+        {
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,298 @@
+// Stand-in for the Unity engine API (UnityEngine): assets, camera, light, audio, renderers and the
+// Animator, as plain objects that keep what they are given; nothing is drawn, heard or animated.
+// Not Unity's code.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+    }
+
+    public sealed class Sprite : Object
+    {
+    }
+
+    public sealed class AudioClip : Object
+    {
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        // Simple pinhole: fixed screen of 1920x1080 pixels, 60 degrees vertical field of view.
+        const float ScreenWidth = 1920f;
+        const float ScreenHeight = 1080f;
+        const float FieldOfView = 60f;
+
+        public float farClipPlane { get; set; } = 1000f;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in GameObject.Live())
+                {
+                    if (!go.CompareTag("MainCamera"))
+                    {
+                        continue;
+                    }
+                    foreach (Component c in go.components)
+                    {
+                        if (c is Camera cam && cam.enabled && !cam.destroyed)
+                        {
+                            return cam;
+                        }
+                    }
+                }
+                return null;
+            }
+        }
+
+        public Ray ViewportPointToRay(Vector3 pos)
+        {
+            return ScreenPointToRay(new Vector3(pos.x * ScreenWidth, pos.y * ScreenHeight, pos.z));
+        }
+
+        public Ray ScreenPointToRay(Vector3 pos)
+        {
+            float tanHalf = MathF.Tan(FieldOfView * 0.5f * MathF.PI / 180f);
+            float sx = (pos.x / ScreenWidth * 2f - 1f) * tanHalf * (ScreenWidth / ScreenHeight);
+            float sy = (pos.y / ScreenHeight * 2f - 1f) * tanHalf;
+            Transform t = transform;
+            Vector3 dir = t.forward + t.right * sx + t.up * sy;
+            return new Ray(t.position, dir.normalized);
+        }
+    }
+
+    public sealed class Light : Behaviour
+    {
+    }
+
+    public class AudioBehaviour : Behaviour
+    {
+    }
+
+    public sealed class AudioSource : AudioBehaviour
+    {
+        // Host: every clip that started playing (Play, PlayOneShot, PlayClipAtPoint), in order.
+        public static readonly List<AudioClip> hostPlayed = new List<AudioClip>();
+
+        float vol = 1f;
+        [NonSerialized] bool playing;
+
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public float volume { get => vol; set => vol = Mathf.Clamp(value, 0f, 1f); }
+        // Clips have no length here: a started clip counts as playing until Stop or the source is disabled.
+        public bool isPlaying => playing;
+
+        public void Play()
+        {
+            if (!isActiveAndEnabled)
+            {
+                Debug.LogWarning("Can not play a disabled audio source");
+                return;
+            }
+            playing = clip != null;
+            if (playing)
+            {
+                hostPlayed.Add(clip);
+            }
+        }
+
+        public void Stop()
+        {
+            playing = false;
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+            if (clip != null && isActiveAndEnabled)
+            {
+                hostPlayed.Add(clip);
+            }
+        }
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            PlayClipAtPoint(clip, position, 1f);
+        }
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+        {
+            if (clip != null)
+            {
+                hostPlayed.Add(clip);
+            }
+        }
+
+        void OnDisable()
+        {
+            playing = false;
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isVisible => enabled && !destroyed && gameObject.activeInHierarchy;
+    }
+
+    public sealed class LineRenderer : Renderer
+    {
+        Vector3[] positions = new Vector3[2];
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index >= positions.Length)
+            {
+                Array.Resize(ref positions, index + 1);
+            }
+            positions[index] = position;
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        // Host: the state name GetCurrentAnimatorStateInfo(layer).IsName compares with (all layers).
+        public string hostState = "";
+
+        // Runtime parameter values: a clone starts without them, made on first use.
+        [NonSerialized] Dictionary<string, float> floatStore;
+        [NonSerialized] Dictionary<string, int> intStore;
+        [NonSerialized] Dictionary<string, bool> boolStore;
+        [NonSerialized] HashSet<string> triggerStore;
+        [NonSerialized] Dictionary<int, float> layerWeightStore;
+        [NonSerialized] Quaternion? body;
+
+        Dictionary<string, float> floats => floatStore ??= new Dictionary<string, float>();
+        Dictionary<string, int> ints => intStore ??= new Dictionary<string, int>();
+        Dictionary<string, bool> bools => boolStore ??= new Dictionary<string, bool>();
+        HashSet<string> triggers => triggerStore ??= new HashSet<string>();
+        Dictionary<int, float> layerWeights => layerWeightStore ??= new Dictionary<int, float>();
+
+        public bool applyRootMotion { get; set; }
+
+        public Quaternion bodyRotation
+        {
+            get => body ?? transform.rotation;
+            set => body = value;
+        }
+
+        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
+
+        public void SetFloat(string name, float value)
+        {
+            floats[name] = value;
+        }
+
+        // Damped: moves toward value by an exponential approach with time constant dampTime.
+        public void SetFloat(string name, float value, float dampTime, float deltaTime)
+        {
+            if (dampTime <= 0f)
+            {
+                floats[name] = value;
+                return;
+            }
+            float current = GetFloat(name);
+            floats[name] = current + (value - current) * (1f - MathF.Exp(-deltaTime / dampTime));
+        }
+
+        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
+
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+        }
+
+        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
+
+        public void SetInteger(string name, int value)
+        {
+            ints[name] = value;
+        }
+
+        public void SetTrigger(string name)
+        {
+            triggers.Add(name);
+        }
+
+        // Host: true if the trigger was set since the last call (no transitions consume triggers here).
+        public bool HostConsumeTrigger(string name) => triggers.Remove(name);
+
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition)
+        {
+        }
+
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation)
+        {
+        }
+
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value)
+        {
+        }
+
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value)
+        {
+        }
+
+        public void SetLookAtPosition(Vector3 lookAtPosition)
+        {
+        }
+
+        public void SetLookAtWeight(float weight)
+        {
+        }
+
+        public void SetLayerWeight(int layerIndex, float weight)
+        {
+            layerWeights[layerIndex] = weight;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(hostState);
+
+        public bool IsInTransition(int layerIndex) => false;
+
+        public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart,
+            MatchTargetWeightMask weightMask, float startNormalizedTime, float targetNormalizedTime)
+        {
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        readonly string state;
+
+        internal AnimatorStateInfo(string state)
+        {
+            this.state = state;
+        }
+
+        public bool IsName(string name) => (state ?? "") == name;
+    }
+
+    public struct MatchTargetWeightMask
+    {
+        readonly Vector3 position;
+        readonly float rotation;
+
+        public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight)
+        {
+            position = positionXYZWeight;
+            rotation = rotationWeight;
+        }
+    }
+
+    public enum AvatarTarget
+    {
+        RightFoot = 3,
+        LeftHand = 4
+    }
+
+    public enum AvatarIKGoal
+    {
+        LeftHand = 2,
+        RightHand = 3
+    }
+}
