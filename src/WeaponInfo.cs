@@ -43,7 +43,7 @@ public class WeaponInfo : MonoBehaviour
 
     Vector3 bulletspawnAim;
 
-    void Awake()
+    void Start()
     {
         bulletspawnAim = bulletspawn.localEulerAngles;
     }

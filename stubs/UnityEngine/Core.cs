@@ -289,6 +289,7 @@ namespace UnityEngine
                 return transformField;
             }
             Component added = Attach(type);
+            Cloner.Fill(added, type, 0);
             if (activeInHierarchy)
                 Engine.Wake(added);
             return added;

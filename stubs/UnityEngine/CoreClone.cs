@@ -106,6 +106,28 @@ namespace UnityEngine
             }
         }
 
+        // As Unity deserializes a game script added to a scene: its empty serialized strings, lists,
+        // arrays and [Serializable] class fields are made, not left null.
+        internal static void Fill(object target, Type type, int depth)
+        {
+            for (Type t = type; depth < 7 && t != null && t != typeof(object) && !IsEngineBase(t) && t.Assembly != Stubs; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    Type ft = f.FieldType;
+                    if (f.IsLiteral || f.IsInitOnly || f.GetValue(target) != null || typeof(Object).IsAssignableFrom(ft)
+                        || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false)
+                        || ft.IsValueType || !Serializable(ft) || (!ft.IsArray && ft != typeof(string) && ft.GetConstructor(Type.EmptyTypes) == null))
+                        continue;
+                    object value = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0)
+                        : Activator.CreateInstance(ft, true);
+                    f.SetValue(target, value);
+                    if (!ft.IsArray && !IsList(ft) && ft != typeof(string))
+                        Fill(value, ft, depth + 1);
+                }
+            }
+        }
+
         static bool IsEngineBase(Type t) => t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour)
             || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject);
 
