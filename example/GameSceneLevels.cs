@@ -170,7 +170,7 @@ static partial class GameScene
         gun.transform.rotation = Quaternion.Euler(-15, 0, 0);
     }
 
-    // A shooter AI on the line, the ladder behind the start, parkour walls, slide ground and a car.
+    // A shooter AI on the line, a ladder, parkour walls, slide ground and a car.
     static void Level4()
     {
         LevelHandler lh = NewLevel(4, "Gunman", "A gunman guards the yard. Try the ladder, the walls and the car.", 1,
@@ -181,25 +181,26 @@ static partial class GameScene
         Shooter(ai).waypoint = O("GunmanPost", lv, X, 0, 18).transform;
         ai.transform.position = new Vector3(X, 0, 20);
 
-        GameObject bottom = O("LadderBottom", lv, X, 1, -0.6f);
-        Box(bottom, 1.5f, 2, 1.2f, 0, true);
+        // Left of the start: the ladder (facing it pins the player), behind it the slide ground; right: a
+        // wall to climb; in front, low enough to shoot over: a wall to vault.
+        GameObject bottom = O("LadderBottom", lv, -2, 1, 0);
+        Box(bottom, 2, 2, 2, 0, true);
         LaddeTriggers start = bottom.AddComponent<LaddeTriggers>();
         start.Starter = true;
-        start.LadderPos = O("LadderPos", lv, X, 0, -0.2f).transform;
-        start.LadderPos.rotation = Quaternion.Euler(0, 180, 0);
-        GameObject top = O("LadderTop", lv, X, 4.5f, -0.6f);
+        start.LadderPos = O("LadderPos", lv, -2.5f, 0, 0).transform;
+        start.LadderPos.rotation = Quaternion.Euler(0, 270, 0);
+        GameObject top = O("LadderTop", lv, -2.5f, 4.5f, 0);
         Box(top, 1, 1, 1, 0, true);
         top.AddComponent<LaddeTriggers>();
-
-        GameObject vault = O("VaultWall", lv, X, 0.4f, 1);
-        vault.tag = "Parkour";
-        Box(vault, 2, 0.8f, 0.4f, 0);
+        GameObject slide = O("SlideGround", lv, -3, 0.05f, -4);
+        slide.tag = "Slide";
+        Box(slide, 3, 0.1f, 3, 0);
         GameObject climb = O("ClimbWall", lv, 4.7f, 1.25f, 0);
         climb.tag = "Parkour";
         Box(climb, 0.4f, 2.5f, 2, 0);
-        GameObject slide = O("SlideGround", lv, -4, 0.05f, 0);
-        slide.tag = "Slide";
-        Box(slide, 3, 0.1f, 3, 0);
+        GameObject vault = O("VaultWall", lv, X, 0.4f, 1);
+        vault.tag = "Parkour";
+        Box(vault, 2, 0.8f, 0.4f, 0);
 
         GameObject car = O("Car", lv, -3, 0.75f, 8);
         Box(car, 2, 1.5f, 4, 0);
