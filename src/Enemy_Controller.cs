@@ -599,6 +599,10 @@ public class Enemy_Controller : MonoBehaviour {
       gameObject.tag = "Dead";
       Enemy_Anim.SetTrigger("Death");
       GameController.Instance.currentLevel.UpdateEnemyKillCount(headShot);
+      WavesManager waves = FindObjectOfType<WavesManager>();
+      if (waves && waves.enemies.Contains(gameObject)) {
+        waves.OnEnemyDead();
+      }
       // The body is removed 5 s after death.
       Destroy(gameObject,5f);
     }

@@ -29,6 +29,7 @@ namespace SelnoRel
             {
                 SoundController.Instance.PlaySound(SoundController.SoundType.StartFireOfficer);
             }
+            ShowEnemyWave();
         }
 
         public List<WavesPoint> wavesPoints;
