@@ -1,27 +1,8 @@
-using UnityEngine;
-using UnityEngine.UI;
-using System.Collections;
-
 // Enabling it fades the Image on this object out to clear over duration, then it disables itself.
-public class FadeOutController : MonoBehaviour
+public class FadeOutController : ImageFade
 {
-    public float duration = 1f;
-
-    void OnEnable()
+    protected override float TargetAlpha
     {
-        StartCoroutine(Fade());
-    }
-
-    IEnumerator Fade()
-    {
-        Image image = GetComponent<Image>();
-        Color color = image.color;
-        while (color.a > 0f)
-        {
-            color.a = Mathf.MoveTowards(color.a, 0f, Time.deltaTime / duration);
-            image.color = color;
-            yield return null;
-        }
-        enabled = false;
+        get { return 0f; }
     }
 }
