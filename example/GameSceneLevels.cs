@@ -118,8 +118,8 @@ static partial class GameScene
     // (the first dropped by the aircraft), the air raid and the anti-aircraft gun.
     static void Level3()
     {
-        LevelHandler lh = NewLevel(3, "Under Fire", "Break both waves; a siren calls their boss. Man the anti-aircraft gun when the bombers come.", 5,
-            Task(Task_Type.AllKill, "Kill all enemies", 5, 500),
+        LevelHandler lh = NewLevel(3, "Under Fire", "Break both waves; a siren calls their boss, paratroopers and more follow. Man the anti-aircraft gun when the bombers come.", 8,
+            Task(Task_Type.AllKill, "Kill all enemies", 8, 500),
             Task(Task_Type.MaxBullet, "Fire fewer than 100 bullets", 100, 100));
         GameObject lv = lh.gameObject;
         GameObject wave1 = O("Wave1", lv), wave2 = O("Wave2", lv, 0, 0, 0, false), last = O("Reinforcements", lv, 0, 0, 0, false);
@@ -134,6 +134,8 @@ static partial class GameScene
         lh.LastAttackingEnemeies = last;
         lh.timeDelayToAlert = 15;
 
+        // The aircraft controller wakes first: the WavesManager's OnEnable has it drop the first wave.
+        AircraftCR air = O("AirRaid", lv).AddComponent<AircraftCR>();
         WavesManager waves = O("Waves", lv).AddComponent<WavesManager>();
         waves.enemyPrefab = Make.Prefab("WaveSoldier");
         SoldierParts(waves.enemyPrefab, false, EM.Idle, 12);
@@ -142,11 +144,10 @@ static partial class GameScene
         waves.wavesEnemy = new List<int> { 2, 1 };
         waves.wavesPoints = new List<WavesPoint>
         {
-            new WavesPoint { point = O("WavePoint1", lv, X - 2, 0, 22).transform },
-            new WavesPoint { point = O("WavePoint2", lv, X + 2, 0, 22).transform },
+            new WavesPoint { point = O("WavePoint1", lv, X, 0, 22).transform },
+            new WavesPoint { point = O("WavePoint2", lv, X, 0, 26).transform },
         };
 
-        AircraftCR air = O("AirRaid", lv).AddComponent<AircraftCR>();
         air.aircraftPrefab = Make.Prefab("Bomber");
         Box(air.aircraftPrefab, 10, 4, 16, 0);
         air.aircraftPrefab.AddComponent<AircraftController>().speed = 15;
@@ -309,6 +310,8 @@ static partial class GameScene
         Enemy_Controller e = s.AddComponent<Enemy_Controller>();
         e.EM = move;
         e.E_TB = crouch ? Enemy_Controller.Enemy_AttackBehaviour.Sit : Enemy_Controller.Enemy_AttackBehaviour.StandIdle;
+        e.Enemy_Anim = s.GetComponent<Animator>();     // read by Hit, which can come before Start (a falling paratrooper)
+        e.Enemy_Nav = s.GetComponent<NavMeshAgent>();
         EnemyParts(e, s, h);
         Set(e, "AlertDistance", alertDistance);
         return e;

@@ -16,6 +16,7 @@ static class MenuScene
 
     public static void Build()
     {
+        Program.Scene = "Main_Menu";
         GameObject cam = Make.Obj("Main Camera", null, new Vector3(0, 1, -10));
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();

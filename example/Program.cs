@@ -1,6 +1,7 @@
 // Host example: plays the engine's part for the game's scripts. It registers the scene builders,
 // loads Main_Menu, then runs frames from typed commands, one a line (see README). No game logic.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
@@ -17,8 +18,8 @@ static class Program
     static int Main(string[] args)
     {
         MenuScene.UnlockAll = Array.IndexOf(args, "--unlock-all") >= 0;
-        Host.RegisterScene("Main_Menu", () => Build("Main_Menu", MenuScene.Build));
-        Host.RegisterScene("Game_Play", () => Build("Game_Play", GameScene.Build));
+        Host.RegisterScene("Main_Menu", () => Build(MenuScene.Build));
+        Host.RegisterScene("Game_Play", () => Build(GameScene.Build));
         Host.LoadScene("Main_Menu");
         Console.WriteLine("Commands: click NAME, press|release|tap BUTTON, axis NAME VALUE, look DX DY [NAME], wait SECONDS, show, quit");
         string line;
@@ -47,13 +48,13 @@ static class Program
         return 0;
     }
 
-    static string scene;
+    // The scene built last (each builder sets it), for show.
+    internal static string Scene;
 
-    static void Build(string name, Action build)
+    static void Build(Action build)
     {
-        scene = name;
-        Console.WriteLine("scene " + name);
         build();
+        Console.WriteLine("scene " + Scene);
     }
 
     static void Command(string[] w)
@@ -116,7 +117,7 @@ static class Program
 
     internal static void Frame()
     {
-        AnimationAssets(Step * Time.timeScale);
+        AnimationAssets(Step);
         Host.Frame(Step);
     }
 
@@ -195,7 +196,7 @@ static class Program
                 Console.WriteLine("  " + name + ": " + t.text.Replace("\n", " | "));
             }
         }
-        string state = "scene " + scene
+        string state = "scene " + Scene
             + ", cash " + PlayerPrefs.GetInt("TotalCash", 100) + ", gold " + PlayerPrefs.GetInt("TotalGold", 10)
             + ", level " + Globals.currentLevelNumber;
         GameObject player = GameObject.FindWithTag("Player");
@@ -211,10 +212,12 @@ static class Program
         Console.WriteLine(state);
     }
 
-    // The animation assets' part, before each frame: FireFree follows Fire, and characters whose
-    // scripts do not move them (no OnAnimatorMove, no moving agent) move by SPD and turn by DIR.
+    // The animation assets' part, before each frame (dt: the frame's unscaled time): FireFree follows
+    // Fire; characters whose scripts do not move them (no OnAnimatorMove, no moving agent) move by SPD
+    // and turn by DIR, or climb by SPD on a ladder; and the clips' events are called.
     public static void AnimationAssets(float dt)
     {
+        float scaled = dt * Time.timeScale;
         foreach (Animator anim in Object.FindObjectsOfType(typeof(Animator)))
         {
             if (!anim.enabled)
@@ -222,6 +225,19 @@ static class Program
                 continue;
             }
             anim.SetFloat("FireFree", anim.GetBool("Fire") ? 1f : 0f);
+            ClipEvents(anim, scaled);
+            LadderControl ladder = anim.GetComponent<LadderControl>();
+            bool climbing = ladder != null && ladder.isClimbing;
+            if (climbing)
+            {
+                // The climb clip's curve: ParkourState is up on the ladder (no gravity, no aiming).
+                clips[ladder] = 1f;
+                anim.SetFloat("ParkourState", 1f);
+            }
+            else if (ladder != null && clips.Remove(ladder))
+            {
+                anim.SetFloat("ParkourState", 0f);
+            }
             float speed = anim.GetFloat("SPD");
             float turn = anim.GetFloat("DIR");
             if ((speed == 0f && turn == 0f) || MovedByScript(anim.gameObject))
@@ -229,8 +245,11 @@ static class Program
                 continue;
             }
             Transform t = anim.transform;
-            t.Rotate(new Vector3(0f, turn * 90f * dt, 0f));
-            Vector3 move = t.forward * (speed * 2f * dt);
+            if (!climbing)
+            {
+                t.Rotate(new Vector3(0f, turn * 90f * scaled, 0f));
+            }
+            Vector3 move = climbing ? new Vector3(0f, speed * scaled, 0f) : t.forward * (speed * 2f * scaled);
             CharacterController cc = anim.GetComponent<CharacterController>();
             if (cc != null && cc.enabled)
             {
@@ -240,6 +259,91 @@ static class Program
             {
                 t.position += move;
             }
+        }
+        // The headshot clip plays in unscaled time: slow motion at its start, back to normal at 0.3 s.
+        foreach (HeadShotEffect effect in Object.FindObjectsOfType(typeof(HeadShotEffect)))
+        {
+            if (!effect.isActiveAndEnabled)
+            {
+                continue;
+            }
+            bool started = clips.TryGetValue(effect, out float time);
+            if (!started)
+            {
+                ClipEvent(effect, "OnStart");
+            }
+            else if (time < 0.3f && time + dt >= 0.3f)
+            {
+                ClipEvent(effect, "OnResetTime");
+                ClipEvent(effect, "OnFinish");
+            }
+            clips[effect] = started ? time + dt : 0f;
+        }
+        foreach (Object key in new List<Object>(clips.Keys))
+        {
+            if (key == null)
+            {
+                clips.Remove(key);
+            }
+        }
+    }
+
+    // Per-object state of the clips: a soldier's time since its last shot, a civilian's death sent, a
+    // headshot effect's clip time, a ladder climb under way.
+    static readonly Dictionary<Object, float> clips = new Dictionary<Object, float>(ReferenceEqualityComparer.Instance);
+
+    static void ClipEvents(Animator anim, float dt)
+    {
+        // A soldier's attack clip (about 1 s; a trigger while it plays does not restart it) fires one
+        // shot of its weapon; the boss's shooting loop fires one every 0.5 s.
+        Enemy_Controller soldier = anim.GetComponent<Enemy_Controller>();
+        if (soldier != null)
+        {
+            float since = clips.TryGetValue(soldier, out float last) ? last + dt : 1f;    // since its last shot
+            string shot = null;
+            if (anim.HostConsumeTrigger("Attack") && since >= 1f)
+            {
+                shot = anim.GetInteger("EnemyType") == 1 ? "Shoot_Pistol" : "Shoot_Rifle";
+            }
+            else if (anim.GetBool("Shoot_Boss") && since >= 0.5f)
+            {
+                shot = "Shoot_Rifle_Boss";
+            }
+            if (shot != null && soldier.enabled && !soldier.Dead)
+            {
+                since = 0f;
+                ClipEvent(soldier, shot);
+            }
+            clips[soldier] = since;
+        }
+        // A shooter AI's model is in its shooting state while the brain is in fire mode.
+        TDKAI_Brain brain = anim.gameObject.GetComponentInParent<TDKAI_Brain>();
+        if (brain != null && brain.Player == anim.transform)
+        {
+            anim.hostState = brain.fireMode ? (brain.GunIsRifle ? "Shoot Rifle" : "Shoot Pistol") : "";
+        }
+        // A civilian's death clip calls OnDeath_Called once.
+        CivilianAIManager civilian = anim.GetComponent<CivilianAIManager>();
+        if (civilian != null && anim.GetBool("Dead") && !clips.ContainsKey(civilian))
+        {
+            clips[civilian] = 1f;
+            ClipEvent(civilian, "OnDeath_Called");
+        }
+    }
+
+    // An animation event: the named method of the component, at any access level; like Unity, an
+    // exception in it is logged and the frame goes on.
+    static void ClipEvent(Component c, string method)
+    {
+        MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+        try
+        {
+            ((Action)Delegate.CreateDelegate(typeof(Action), c, m))();
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine(e.GetType().Name + ": " + e.Message + " (in animation event " + c.GetType().Name + "." + method
+                + " on '" + c.gameObject.name + "')\n" + e.StackTrace);
         }
     }
 

@@ -89,9 +89,12 @@ public class Enemy_Controller : MonoBehaviour {
     private bool once;
 
     // Use this for initialization
+    void Awake()  {
+        Enemy_Start_Health = Enemy_Health;
+    }
+
     void Start()  {
 
-        Enemy_Start_Health = Enemy_Health;
         if (EC == null) {
             EC = this;
         }
