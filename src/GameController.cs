@@ -51,6 +51,7 @@ public class GameController : MonoBehaviour
 
     public Material sky;
     public Camera cam;
+    float camFarClipPlane;
 
     public GameObject noCashEffect;
     /// <summary>
@@ -595,6 +596,7 @@ public class GameController : MonoBehaviour
         carHud.SetActive(true);
         mainController.transform.position = playerTempPos.position;
         mainController.transform.eulerAngles = new Vector3(0, 0, 0);
+        camFarClipPlane = cam.farClipPlane;
         cam.farClipPlane = 0.1f;
         FadeImg.GetComponent<FadeOutController>().enabled = true;
         cam.gameObject.tag = "Untagged";
@@ -606,7 +608,8 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// After the 2-second fade, the player HUD returns and the minimap follows cam.
+    /// After the 2-second fade, the player HUD and camera return, the fade clears and the minimap
+    /// follows cam.
     /// </summary>
     public IEnumerator SwitchToPlayer()
     {
@@ -616,6 +619,9 @@ public class GameController : MonoBehaviour
         yield return new WaitForSeconds(2f);
 
         playerHud.SetActive(true);
+        cam.farClipPlane = camFarClipPlane;
+        cam.gameObject.tag = "MainCamera";
+        FadeImg.GetComponent<FadeOutController>().enabled = true;
         map.m_Target = cam.transform.gameObject;
     }
 
