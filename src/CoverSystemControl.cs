@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// This Script Handles the Setups of cover System.
@@ -302,8 +303,9 @@ public class CoverSystemControl : MonoBehaviour
         {
             AutoCover();
 
-            // TakeCover toggles Cover, and this guard makes the call here only ever turn cover on.
-            if (IsAutoCover == true && Cover == false)
+            // TakeCover toggles Cover, and this guard makes the call here only ever turn cover on,
+            // by auto cover or by a press of the TakeCover button.
+            if ((IsAutoCover == true || CrossPlatformInputManager.GetButtonDown("TakeCover")) && Cover == false)
             {
                 // Compares squared distances to avoid a square root. With cvrdCloseDist 2 the
                 // limit is 4, so a hit 1.5 away (2.25) sets CloseCall.

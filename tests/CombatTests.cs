@@ -1,0 +1,583 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+using Xunit;
+
+public class CombatTests : GameTest
+{
+    static GameObject Level(int n)
+    {
+        PlayerPrefs.SetInt("CurrentMission", n);
+        Host.LoadScene("Game_Play");
+        Run(0.1f);
+        Click("StartButton");
+        Run(0.1f);
+        return GameObject.FindWithTag("Player");
+    }
+
+    static T Get<T>(string name) where T : Component
+    {
+        return Program.Find<T>(name);
+    }
+
+    static bool Shown(string name)
+    {
+        return Get<Transform>(name) != null;
+    }
+
+    static void Press(string button, float seconds)
+    {
+        CrossPlatformInputManager.SetButtonDown(button);
+        Run(seconds);
+        CrossPlatformInputManager.SetButtonUp(button);
+    }
+
+    static void SetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
+    static TaskMeta Task(Task_Type type)
+    {
+        return GameController.Instance.currentLevel.AllTask.Find(t => t.Type == type);
+    }
+
+    static void Shoot(GameObject p, float x, float z)
+    {
+        p.transform.position = new Vector3(x, 0, z);
+        Press("Fire1", 0.1f);
+        Run(0.1f);
+    }
+
+    static int Count(string name)
+    {
+        int n = 0;
+        foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
+        {
+            n += t.name == name ? 1 : 0;
+        }
+        return n;
+    }
+
+    static Health Dummy(float hp, GameObject damageShower)
+    {
+        GameObject go = new GameObject("Dummy");
+        go.AddComponent<Animator>();
+        Health health = go.AddComponent<Health>();
+        health.health = hp;
+        SetField(health, "DamageShower", damageShower);
+        return health;
+    }
+
+    // Job 16 (shared/jobs.md): player control.
+    [Fact]
+    public void PlayerControl_StickAndButtonsDriveTheAnimator()
+    {
+        GameObject p = Level(5);
+        Animator anim = p.GetComponent<Animator>();
+        CrossPlatformInputManager.SetAxis("Vertical", 0.5f);
+        Run(1f);
+        Assert.InRange(anim.GetFloat("SPD"), 0.45f, 0.5f);
+        Assert.InRange(p.transform.position.z, 0.6f, 1.1f);
+
+        Press("ToggleMovement", 0.5f);
+        Assert.True(p.GetComponent<AnimStates>().ToggleRun);
+        Assert.InRange(anim.GetFloat("SPD"), 0.95f, 1f);
+
+        Program.Look(new Vector2(100, 0), null);
+        Run(1f);
+        Assert.Equal(25f, Get<CameraRig>("CameraRig").transform.eulerAngles.y, 1);
+        Assert.InRange(p.transform.eulerAngles.y, 20f, 25.5f);
+
+        CrossPlatformInputManager.SetAxis("Vertical", 0f);
+        Press("Fire1", 0.1f);
+        Assert.True(anim.GetBool("Aim"));
+        Press("Jump", 0.1f);
+        Assert.True(anim.HostConsumeTrigger("Roll"));
+        Assert.True(p.GetComponent<CharacterController>().isGrounded);
+    }
+
+    // Job 17: shooting; four 25-damage pistol shots kill Soldier1.
+    [Fact]
+    public void Shooting_FireKillsTheSoldierInLineAndCountsShots()
+    {
+        GameObject p = Level(1);
+        WeaponInfo pistol = p.GetComponent<WeaponControl>().Pistol.GetComponent<WeaponInfo>();
+        Enemy_Controller soldier = Get<Enemy_Controller>("Soldier1");
+        Press("Fire1", 1f);
+        Run(0.1f);
+        Assert.Equal(96, pistol.AmmoLeft);
+        Assert.True(soldier.Dead);
+        Assert.Equal("Dead", soldier.tag);
+        Assert.Equal("killed : 1", Get<Text>("Killed").text);
+        Assert.Equal(4, Task(Task_Type.MaxBullet).CurrentProgress);
+    }
+
+    // Job 18: cover.
+    [Fact]
+    public void Cover_NextCoverButtonWalksThePlayerIntoCover()
+    {
+        GameObject p = Level(1);
+        CoverInfo c1 = Get<CoverInfo>("Cover1");
+        Assert.True(c1.indicationEffect.activeSelf);
+        Click("NextCoverButton");
+        Run(1f);
+        Assert.True(Shown("CoverButton"));
+        Run(2.5f);
+        CoverSystemControl cover = p.GetComponent<CoverSystemControl>();
+        Assert.True(cover.Cover);
+        Assert.True(Vector3.Distance(p.transform.position, c1.targetPoint.position) < 0.3f);
+        Assert.True(p.GetComponent<Animator>().GetBool("InCover"));
+        Assert.True(p.GetComponent<Animator>().HostConsumeTrigger("StartCover"));
+        Assert.True(Get<CoverInfo>("Cover2").isTakeCover);
+        Assert.True(Shown("NextCoverButton"));
+
+        CrossPlatformInputManager.SetAxis("Vertical", -1f);
+        Run(0.2f);
+        Assert.False(cover.Cover);
+        Assert.True(p.GetComponent<Animator>().HostConsumeTrigger("ExitCover"));
+    }
+
+    // Job 19: parkour and ladder.
+    [Fact]
+    public void ParkourAndLadder_ClimbVaultsAndTheLadderIsClimbed()
+    {
+        GameObject p = Level(4);
+        Animator anim = p.GetComponent<Animator>();
+        CrossPlatformInputManager.SetButtonDown("Climb");
+        bool vaulted = false;
+        for (int i = 0; i < 3; i++)
+        {
+            Program.Frame();
+            vaulted |= anim.GetBool("Vault");
+        }
+        CrossPlatformInputManager.SetButtonUp("Climb");
+        Assert.True(vaulted);
+        Assert.False(anim.GetBool("Climb"));
+
+        p.transform.position = new Vector3(-1.8f, 0, 0);
+        Run(0.1f);
+        Press("Interact", 0.1f);
+        LadderControl ladder = p.GetComponent<LadderControl>();
+        Assert.True(ladder.isClimbing);
+        Assert.True(anim.HostConsumeTrigger("LadderStart"));
+        Assert.Equal(-2.5f, p.transform.position.x, 3);
+        Assert.Equal(270f, p.transform.eulerAngles.y, 1);
+
+        CrossPlatformInputManager.SetAxis("Vertical", 1f);
+        for (int i = 0; i < 360 && ladder.isClimbing; i++)
+        {
+            Program.Frame();
+        }
+        Assert.False(ladder.isClimbing);
+        Assert.True(anim.HostConsumeTrigger("LadderExit"));
+        Assert.InRange(p.transform.position.y, 2f, 3f);
+    }
+
+    // Job 20: enemy soldiers.
+    [Fact]
+    public void EnemySoldier_AlertsAttacksHurtsThePlayerAndDies()
+    {
+        GameObject p = Level(1);
+        Enemy_Controller soldier = Get<Enemy_Controller>("Soldier1");
+        Health health = p.GetComponent<Health>();
+        Run(1f);
+        Assert.False(soldier.Enemy_Alert);
+        p.transform.position = new Vector3(0.7f, 0, 5f);
+        Run(0.1f);
+        Assert.True(soldier.Enemy_Alert);
+        Run(0.3f);
+        float before = health.health;
+        soldier.Shoot_Rifle();
+        Run(0.2f);
+        Assert.Equal(before - 5f, health.health);
+        Assert.True(Shown("DamageShower"));
+
+        soldier.GetComponent<EnemyDemageManager>().ApplyDamage(100);
+        Run(0.1f);
+        Assert.True(soldier.Dead);
+        Assert.Equal(1, GameController.Instance.currentLevel.killedEnemies);
+    }
+
+    // Job 21: shooter AI (the gunman is removed 10 s after death).
+    [Fact]
+    public void ShooterAI_SeesAimsFiresDiesAndDespawns()
+    {
+        GameObject p = Level(4);
+        TDKAI_Brain brain = Get<TDKAI_Brain>("Gunman");
+        WeaponInfo gun = brain.Gun.GetComponent<WeaponInfo>();
+        gun.maxSprayX = gun.maxSprayY = 0f;
+        Run(3f);
+        Assert.True(brain.hasTarget);
+        Assert.Same(p.transform, brain.Target);
+        Assert.True(brain.fireMode);
+        Assert.True(gun.AmmoLeft < 60);
+        Assert.True(p.GetComponent<Health>().health < 100f);
+
+        Health gunman = brain.GetComponent<Health>();
+        p.transform.position = new Vector3(0.7f, 0, 2f);
+        Press("Fire1", 2f);
+        Run(0.1f);
+        Assert.False(gunman.alive);
+        Assert.Equal(1, GameController.Instance.currentLevel.killedEnemies);
+        Run(10.5f);
+        Assert.Null(Get<TDKAI_Brain>("Gunman"));
+    }
+
+    // bobbingAmount 0.2 times the axes 0.5 around midPoint.
+    [Fact]
+    public void CameraBob_SetsLocalYToMidPointPlusTheOffset()
+    {
+        Level(5);
+        CameraHandler bob = Get<CameraHandler>("CameraPivot");
+        bob.midPoint = 0.5f;
+        Run(1f);
+        Assert.Equal(0.5f, bob.transform.localPosition.y, 4);
+        SetField(bob, "vertical", 0.5f);
+        float lo = 1f, hi = 0f;
+        for (int i = 0; i < 60; i++)
+        {
+            Program.Frame();
+            lo = System.Math.Min(lo, bob.transform.localPosition.y);
+            hi = System.Math.Max(hi, bob.transform.localPosition.y);
+        }
+        Assert.InRange(lo, 0.399f, 0.41f);
+        Assert.InRange(hi, 0.59f, 0.601f);
+    }
+
+    [Fact]
+    public void CameraAndCanvas_FollowTheAimAndCoverStances()
+    {
+        GameObject p = Level(1);
+        CameraRig rig = Get<CameraRig>("CameraRig");
+        RectTransform canvas = Get<RectTransform>("PlayerHud");
+        Press("Fire1", 1f);
+        Assert.Equal(-1.5f, rig.cameraSettings.camPositionOffsetRight.z, 1);
+        Assert.Equal(-20f, canvas.localPosition.y, 0);
+        Assert.Equal(0.9f, canvas.localScale.x, 2);
+
+        p.transform.position = new Vector3(1.5f, 0, 5.1f);
+        Run(1f);
+        Assert.True(p.GetComponent<CoverSystemControl>().Cover);
+        Assert.Equal(20f, canvas.localPosition.y, 0);
+        Assert.Equal(-2.5f, rig.cameraSettings.camPositionOffsetRight.z, 1);
+        CrossPlatformInputManager.SetAxis("Horizontal", -0.5f);
+        Run(0.1f);
+        Assert.Equal(CameraRig.Shoulder.Left, rig.shoulder);
+        Assert.False(p.GetComponent<Animator>().GetBool("RHS"));
+    }
+
+    [Fact]
+    public void Shooting_FireRateEmptyClickAndWeaponSwitch()
+    {
+        GameObject p = Level(1);
+        WeaponControl weapons = p.GetComponent<WeaponControl>();
+        WeaponInfo rifle = weapons.Rifle.GetComponent<WeaponInfo>();
+        Click("SwitchWeaponButton");
+        Run(0.1f);
+        Assert.Same(rifle.gameObject, weapons.CurrentGun);
+        Press("Fire1", 1f);
+        int shots = 200 - rifle.AmmoLeft;
+        Assert.InRange(shots, 8, 9);
+        Assert.Equal(shots, Task(Task_Type.MaxBullet).CurrentProgress);
+
+        rifle.AmmoLeft = 0;
+        Run(0.5f);
+        int clicks = AudioSource.hostPlayed.FindAll(c => c == rifle.EmptyShot).Count;
+        Press("Fire1", 0.5f);
+        Assert.Equal(0, rifle.AmmoLeft);
+        Assert.InRange(AudioSource.hostPlayed.FindAll(c => c == rifle.EmptyShot).Count - clicks, 4, 5);
+        Assert.Equal(shots, Task(Task_Type.MaxBullet).CurrentProgress);
+
+        Run(0.1f);
+        Click("SwitchWeaponButton");
+        Run(0.1f);
+        Assert.Equal(0, weapons.CurrentSlot);
+        Assert.Same(weapons.Pistol.gameObject, weapons.CurrentGun);
+        Click("SwitchWeaponButton");
+        Run(0.1f);
+        Assert.Equal(1, weapons.CurrentSlot);
+        Press("Melee", 0.1f);
+        Assert.Equal(0, weapons.CurrentSlot);
+        Assert.True(p.GetComponent<Animator>().GetBool("Melee"));
+    }
+
+    [Fact]
+    public void Shooting_HitsCiviliansCarsBodiesAndSurfaces()
+    {
+        GameObject p = Level(1);
+        GameObject civilian = GameObject.FindWithTag("Civilian");
+        civilian.GetComponent<UnityEngine.AI.NavMeshAgent>().nextPosition = new Vector3(0.7f, 0, 3);
+        Shoot(p, 0.7f, 0);
+        Assert.False(civilian.GetComponent<Health>().alive);
+        Assert.True(Task(Task_Type.DontKillCivilian).IsFail);
+        Shoot(p, 1.5f, 0);
+        Assert.Equal(1, Count("BrickEffect(Clone)"));
+
+        p = Level(4);
+        Shoot(p, -3f, 2.5f);
+        Assert.Equal(75f, Get<CarHealth>("Car").health);
+
+        p = Level(5);
+        Transform drum = Get<Transform>("OilDrum");
+        Shoot(p, 3.7f, 2f);
+        Assert.True(drum.position.z > 8.5f);
+    }
+
+    // Soldier1's body shots, then crouching Soldier2's head behind it; Target1's head.
+    [Fact]
+    public void Shooting_HeadHitsKillAsHeadshotsBodyHitsDoNot()
+    {
+        GameObject p = Level(1);
+        Enemy_Controller s1 = Get<Enemy_Controller>("Soldier1");
+        Enemy_Controller s2 = Get<Enemy_Controller>("Soldier2");
+        Press("Fire1", 0.1f);
+        Run(0.1f);
+        Assert.False(s1.Dead);
+        Press("Fire1", 1f);
+        Run(0.1f);
+        Assert.True(s1.Dead);
+        Assert.True(s2.Dead);
+        Assert.Equal(2, GameController.Instance.currentLevel.killedEnemies);
+        Assert.Equal(1, Task(Task_Type.Headshot).CurrentProgress);
+
+        p = Level(5);
+        Shoot(p, 0.7f, 0);
+        Assert.False(Get<Health>("Target1").alive);
+        Assert.Equal(1, Task(Task_Type.Headshot).CurrentProgress);
+    }
+
+    [Fact]
+    public void EnemyHealthBar_ShowsTheHealthLeftOfTheStartingHealth()
+    {
+        Level(1);
+        Enemy_Controller s3 = Get<Enemy_Controller>("Soldier3");
+        EnemyDemageManager body = s3.GetComponent<EnemyDemageManager>();
+        Image bar = (Image)typeof(Enemy_Controller).GetField("healthSprite", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s3);
+        for (int i = 1; i <= 10; i++)
+        {
+            body.ApplyDamage(10);
+            Assert.Equal((100 - 10 * i) / 100f, bar.fillAmount, 4);
+            Assert.Equal(i == 10, s3.Dead);
+        }
+        body.ApplyDamage(10);
+        Assert.Equal(1, GameController.Instance.currentLevel.killedEnemies);
+    }
+
+    [Theory]
+    [InlineData("Shoot_Rifle")]
+    [InlineData("Shoot_Pistol")]
+    [InlineData("Shoot_Rifle_Boss")]
+    public void EnemyBullets_FlyToThePlayerAndHurtHimUntilGameOver(string shoot)
+    {
+        GameObject p = Level(1);
+        Enemy_Controller s1 = Get<Enemy_Controller>("Soldier1");
+        s1.transform.rotation = Quaternion.Euler(0, 180, 0);
+        typeof(Enemy_Controller).GetMethod(shoot).Invoke(s1, null);
+        Bullet bullet = Find<Bullet>();
+        Vector3 toPlayer = (p.transform.position - bullet.transform.position).normalized;
+        Assert.True(Vector3.Dot(toPlayer, bullet.transform.forward) > 0.9999f);
+        Run(0.5f);
+        Assert.Equal(95f, p.GetComponent<Health>().health);
+        Assert.Null(Find<Bullet>());
+
+        RFPSUIController.SharedInstance.isGameOver = true;
+        typeof(Enemy_Controller).GetMethod(shoot).Invoke(s1, null);
+        Assert.Null(Find<Bullet>());
+    }
+
+    // Soldier2 is 9 m from the zone, beyond its alert distance (6).
+    [Fact]
+    public void EnemySoldier_PatrolsAndIsAlertedByZoneOrHit()
+    {
+        GameObject p = Level(1);
+        Enemy_Controller s3 = Get<Enemy_Controller>("Soldier3");
+        Run(1f);
+        Assert.Equal(0, s3.E_pos);
+        Assert.True(s3.transform.position.x < 0.2f);
+        Run(4f);
+        Assert.Equal(1, s3.E_pos);
+        Assert.True(s3.Enemy_Nav.remainingDistance > 0.5f);
+        Assert.False(s3.Enemy_Alert);
+
+        s3.GetComponent<EnemyDemageManager>().ApplyDamage(10);
+        Run(0.1f);
+        Assert.True(s3.Enemy_Alert);
+        Enemy_Controller s2 = Get<Enemy_Controller>("Soldier2");
+        Assert.False(s2.Enemy_Alert);
+        p.transform.position = new Vector3(-4, 0, 6);
+        Run(0.1f);
+        Assert.True(s2.Enemy_Alert);
+    }
+
+    // The boss's eyes check for the player every 2 s.
+    [Fact]
+    public void EnemyBoss_ApproachesStopsWithin12AndShoots()
+    {
+        GameObject p = Level(3);
+        GameObject group = GameController.Instance.currentLevel.LastAttackingEnemeies;
+        Enemy_Controller boss = group.transform.GetChild(0).GetComponent<Enemy_Controller>();
+        boss.transform.position = new Vector3(-5, 0, 12);
+        group.SetActive(true);
+        Run(0.5f);
+        Assert.Equal(1.5f, boss.Enemy_Nav.speed);
+        Assert.False(boss.Enemy_Anim.GetBool("Shoot_Boss"));
+        Run(2f);
+        Assert.True(boss.Enemy_Anim.GetBool("Shoot_Boss"));
+        Assert.Equal(0f, boss.Enemy_Nav.speed);
+        Vector3 toPlayer = p.transform.position - boss.transform.position;
+        toPlayer.y = 0;
+        Assert.True(Vector3.Dot(toPlayer.normalized, boss.transform.forward) > 0.999f);
+    }
+
+    [Fact]
+    public void Health_PickupClampsAtMaxHealthDamageScreenClearsRespawn()
+    {
+        GameObject shower = new GameObject("DamageShower");
+        shower.SetActive(false);
+        Health health = Dummy(150, shower);
+        health.canRespawn = true;
+        Run(0.1f);
+        health.health = 140;
+        health.HealthGenerate();
+        Assert.Equal(150f, health.health);
+        health.health = 100;
+        health.HealthGenerate();
+        Assert.Equal(130f, health.health);
+
+        health.Takedamage(10);
+        Assert.True(shower.activeSelf);
+        Run(2.1f);
+        Assert.False(shower.activeSelf);
+        Assert.True(health.alive);
+
+        health.Takedamage(200);
+        Run(0.1f);
+        Assert.False(health.alive);
+        Run(5f);
+        Assert.Equal(150f, health.health);
+        Assert.True(health.alive);
+    }
+
+    [Fact]
+    public void ShooterAI_WalksWithinRunningRangeAndRunsBeyond()
+    {
+        GameObject p = Level(4);
+        TDKAI_Brain brain = Get<TDKAI_Brain>("Gunman");
+        p.transform.position = new Vector3(0.7f, 0, -20);
+        Transform post = new GameObject("Post").transform;
+        post.position = new Vector3(0.7f, 0, 60);
+        brain.waypoint = post;
+        Run(0.1f);
+        Assert.False(brain.hasTarget);
+        Assert.Equal(brain.RunSpeed, brain.GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
+        post.position = new Vector3(0.7f, 0, 30);
+        Run(0.1f);
+        Assert.Equal(brain.walkSpeed, brain.GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
+        p.transform.position = new Vector3(0.7f, 0, 5);
+        Run(0.1f);
+        Assert.True(brain.hasTarget);
+        Assert.Equal(brain.RunSpeed / 2, brain.GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
+    }
+
+    [Fact]
+    public void ShooterAI_SightNeedsRangeAndLineOfSightFarAIDespawns()
+    {
+        GameObject p = Level(4);
+        TDKAI_Brain brain = Get<TDKAI_Brain>("Gunman");
+        p.transform.position = new Vector3(0.7f, 0, -15);
+        Run(0.1f);
+        Assert.False(brain.hasTarget);
+        Assert.Null(brain.Target);
+        GameObject wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(0.7f, 1.5f, 10);
+        wall.AddComponent<BoxCollider>().size = new Vector3(4, 3, 0.4f);
+        p.transform.position = new Vector3(0.7f, 0, 2);
+        Run(0.2f);
+        Assert.False(brain.hasTarget);
+        Object.Destroy(wall);
+        Run(0.1f);
+        Assert.True(brain.hasTarget);
+        Assert.True(brain.GetComponentInChildren<AISight>().Alerted);
+
+        brain.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
+        brain.transform.position = new Vector3(0.7f, 0, 300);
+        Run(0.1f);
+        Assert.Null(Get<TDKAI_Brain>("Gunman"));
+    }
+
+    // The camera sees Cover2 (not offered) from x 2; auto cover fails off-centre (x 1.1) and far (z 4).
+    [Fact]
+    public void Cover_RayOffersOnlyOfferedCoversAutoCoverNeedsAllThreeRays()
+    {
+        GameObject p = Level(1);
+        CoverSystemControl cover = p.GetComponent<CoverSystemControl>();
+        GameObject c1 = Get<CoverInfo>("Cover1").indicationEffect;
+        p.transform.position = new Vector3(2f, 0, 0);
+        Run(0.2f);
+        Assert.False(Shown("NextCoverButton"));
+        Assert.False(c1.activeSelf);
+        p.transform.position = new Vector3(0.7f, 0, 0);
+        Run(0.2f);
+        Assert.True(Shown("NextCoverButton"));
+        Assert.True(c1.activeSelf);
+
+        foreach (Vector3 at in new[] { new Vector3(1.1f, 0, 5.1f), new Vector3(1.5f, 0, 4f), new Vector3(1.5f, 0, 5.1f) })
+        {
+            p.transform.position = at;
+            Run(0.3f);
+            Assert.Equal(at.x == 1.5f && at.z > 5f, cover.Cover);
+        }
+        Assert.True(cover.CloseCall);
+        Assert.True(cover.CoverFull);
+    }
+
+    [Fact]
+    public void ParkourAndLadder_HighWallClimbsSlideGroundSlidesLadderRules()
+    {
+        GameObject p = Level(4);
+        Animator anim = p.GetComponent<Animator>();
+        p.transform.position = new Vector3(3.9f, 0, 0);
+        p.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Run(0.1f);
+        CrossPlatformInputManager.SetButtonDown("Climb");
+        Program.Frame();
+        Program.Frame();
+        CrossPlatformInputManager.SetButtonUp("Climb");
+        Assert.True(anim.GetBool("Climb"));
+        Assert.False(anim.GetBool("Vault"));
+        p.transform.position = new Vector3(-3f, 0.1f, -4.5f);
+        Run(0.1f);
+        Assert.True(anim.GetBool("Slide"));
+        p.transform.position = new Vector3(0.7f, 0f, -3f);
+        Run(0.1f);
+        Assert.False(anim.GetBool("Slide"));
+
+        LadderControl ladder = p.GetComponent<LadderControl>();
+        Press("Interact", 0.1f);
+        Assert.False(ladder.isClimbing);
+        p.transform.position = new Vector3(-2.5f, 4f, 0f);
+        Run(0.1f);
+        Assert.False(anim.HostConsumeTrigger("LadderExit"));
+        p.transform.position = new Vector3(-1.8f, 0, 0);
+        Run(0.1f);
+        Press("Interact", 0.1f);
+        Assert.True(ladder.isClimbing);
+        p.GetComponent<Health>().health = 0;
+        Run(0.1f);
+        Assert.False(ladder.isClimbing);
+    }
+
+    [Fact]
+    public void Cover_CoverButtonTakesCover()
+    {
+        GameObject p = Level(1);
+        p.transform.position = new Vector3(1.5f, 0, 4f);
+        Run(0.2f);
+        RFPSUIController.SharedInstance.OnCoverButtonStatus(true);
+        Click("CoverButton");
+        Run(0.1f);
+        Assert.True(p.GetComponent<CoverSystemControl>().Cover);
+    }
+}
