@@ -21,11 +21,6 @@ public class CombatTests : GameTest
         return Program.Find<T>(name);
     }
 
-    static bool Shown(string name)
-    {
-        return Get<Transform>(name) != null;
-    }
-
     static void Press(string button, float seconds)
     {
         CrossPlatformInputManager.SetButtonDown(button);
@@ -48,16 +43,6 @@ public class CombatTests : GameTest
         p.transform.position = new Vector3(x, 0, z);
         Press("Fire1", 0.1f);
         Run(0.1f);
-    }
-
-    static int Count(string name)
-    {
-        int n = 0;
-        foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
-        {
-            n += t.name == name ? 1 : 0;
-        }
-        return n;
     }
 
     static Health Dummy(float hp, GameObject damageShower)

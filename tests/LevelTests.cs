@@ -27,11 +27,6 @@ public class LevelTests : GameTest
         return gc;
     }
 
-    static bool Shown(string name)
-    {
-        return Program.Find<Transform>(name) != null;
-    }
-
     static string Text(string name)
     {
         return Program.Find<Text>(name).text;

@@ -39,4 +39,20 @@ public abstract class GameTest : IDisposable
     {
         Program.Click(name);
     }
+
+    // Whether an active object of that name is in the scene, and how many there are.
+    protected static bool Shown(string name)
+    {
+        return Program.Find<Transform>(name) != null;
+    }
+
+    protected static int Count(string name)
+    {
+        int n = 0;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+        {
+            n += t.name == name ? 1 : 0;
+        }
+        return n;
+    }
 }

@@ -23,19 +23,9 @@ public class WorldTests : GameTest
         return t != null ? t.gameObject : null;
     }
 
-    static bool Shown(string name)
-    {
-        return Named(name) != null;
-    }
-
     static List<T> All<T>() where T : Component
     {
         return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
-    }
-
-    static int Count(string name)
-    {
-        return All<Transform>().Count(t => t.name == name);
     }
 
     static bool ChildShown(GameObject go, string child)
