@@ -66,17 +66,17 @@ static class Program
                 Click(w[1]);
                 break;
             case "press" when w.Length == 2:
-                CrossPlatformInputManager.SetButtonDown(w[1]);
+                Button(w[1], true);
                 Frame();
                 break;
             case "release" when w.Length == 2:
-                CrossPlatformInputManager.SetButtonUp(w[1]);
+                Button(w[1], false);
                 Frame();
                 break;
             case "tap" when w.Length == 2:
-                CrossPlatformInputManager.SetButtonDown(w[1]);
+                Button(w[1], true);
                 Frame();
-                CrossPlatformInputManager.SetButtonUp(w[1]);
+                Button(w[1], false);
                 Frame();
                 break;
             case "axis" when w.Length == 3 && Number(w[2], out a):
@@ -107,6 +107,23 @@ static class Program
             default:
                 Console.WriteLine("unknown command: " + string.Join(" ", w));
                 break;
+        }
+    }
+
+    // A keyboard key the scripts read (KeyCode, e.g. T for the taunt), else a virtual button.
+    static void Button(string name, bool down)
+    {
+        if (Enum.TryParse(name, out KeyCode key))
+        {
+            Input.SetKey(key, down);
+        }
+        else if (down)
+        {
+            CrossPlatformInputManager.SetButtonDown(name);
+        }
+        else
+        {
+            CrossPlatformInputManager.SetButtonUp(name);
         }
     }
 
