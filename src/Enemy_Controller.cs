@@ -101,7 +101,7 @@ public class Enemy_Controller : MonoBehaviour {
 
         Enemy_Anim = gameObject.GetComponent<Animator>();
         Enemy_Nav = gameObject.GetComponent<NavMeshAgent>();
-        Player = GameObject.FindWithTag("Player");
+        Player = GameController.Instance.mainController;
         // Needs Enemy_Anim, Enemy_Nav and Player set above, since the behaviour setup uses all
         // three.
         Decide_EnemyBehaviour();

@@ -103,9 +103,13 @@ public class WorldTests : GameTest
         Click("AntiAirCraftButton");
         Assert.False(Shown("PlayerHud"));
         Assert.True(Shown("AntiAirCamera"));
+        // Two kills call the boss, which starts while the gun is manned: it walks up and shoots.
+        Named("Wave1Soldier1").GetComponent<EnemyDemageManager>().ApplyDamage(500);
+        Named("Wave1Soldier2").GetComponent<EnemyDemageManager>().ApplyDamage(500);
         CrossPlatformInputManager.SetButtonDown("Fire1");
         Run(37);
         CrossPlatformInputManager.SetButtonUp("Fire1");
+        Assert.True(Named("Boss").GetComponent<Animator>().GetBool("Shoot_Boss"));
         Assert.Empty(All<AircraftController>());
         Assert.False(Shown("AirRaidAlert"));
         Assert.False(Shown("AntiAirCraftButton"));
@@ -157,15 +161,13 @@ public class WorldTests : GameTest
         Play(5);
         Image fader = Named("ScreenFader").GetComponent<Image>();
         Click("FadeButton");
-        Click("HeadshotTextButton");
-        Assert.True(Shown("HeadshotText"));
         Run(1.6f);
         Assert.True(fader.color.a > 0.9f);
-        Assert.False(Shown("HeadshotText"));
         Run(2.5f);
         Assert.True(fader.color.a < 0.05f);
 
         Named("Target1Head").GetComponent<GetHeadShot>().OnHeadShot();
+        Assert.True(Shown("HeadshotText"));
         Run(0.1f);
         Assert.Equal(0.2f, Time.timeScale);
         Run(0.3f);
