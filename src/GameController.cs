@@ -373,6 +373,7 @@ public class GameController : MonoBehaviour
 
         if (isHeadshot)
         {
+            AddHeadShot();
             UpdateStatsAndAchievements(1, true, false, true, false, false, false);
         }
         else
@@ -396,6 +397,16 @@ public class GameController : MonoBehaviour
     {
 		// The civilian task is finalized before the delay, so the results panel includes it.
 		UpdateCivilianUI();
+        // A MaxTime task met in time passes (time up fails the mission first), and a MaxBullet task
+        // passes unless its limit was reached.
+        foreach (TaskMeta item in currentLevel.AllTask)
+        {
+            if (item.Type == Task_Type.MaxTime)
+            {
+                item.IsDone = true;
+            }
+        }
+        OnUpdateBulletFire(false);
         yield return new WaitForSeconds(2f);
 
         print("current level : " + Globals.currentLevelNumber + "All tasks : " + currentLevel.AllTask.Count);

@@ -167,9 +167,9 @@ public class LevelTests : GameTest
 
         Assert.True(Shown("MissionCompletePanel"));
         Assert.Equal("Mission 1 complete!", Text("CompleteText"));
-        Assert.Equal(new[] { "Kill all enemies (2/3) $ 200", "Kill one with a headshot (1/1) $ 100 +", "Fire fewer than 60 bullets (0/60) $ 0",
+        Assert.Equal(new[] { "Kill all enemies (2/3) $ 200", "Kill one with a headshot (1/1) $ 100 +", "Fire fewer than 60 bullets (0/60) $ 0 +",
             "Don't kill civilians $ 150 +" }, Rows("ResultTasks"));
-        Assert.Equal(new[] { true, true, false }, new[] { "Star1", "Star2", "Star3" }.Select(Shown));
+        Assert.Equal(new[] { true, true, true }, new[] { "Star1", "Star2", "Star3" }.Select(Shown));
         Assert.Equal(160, PlayerPrefs.GetInt("TotalCash", 0));
         Assert.Equal(1, PlayerPrefs.GetInt("LevelsCleared", 0));
         Assert.Equal(2, PlayerPrefs.GetInt("UnlockedMission", 0));
@@ -261,6 +261,16 @@ public class LevelTests : GameTest
 
         Assert.Equal("Fire fewer than 30 bullets (30/30)", Rows("TaskRows")[1]);
         Assert.True(task.IsDone && task.IsFail);
+        CompleteMission(gc);
+        Assert.EndsWith(" x", Rows("ResultTasks")[1]);
+    }
+
+    [Fact]
+    public void MissionComplete_MaxTimeMetInTimeEarnsATickAndAStar()
+    {
+        CompleteMission(Begin(2));
+        Assert.EndsWith(" +", Rows("ResultTasks")[0]);
+        Assert.True(Shown("Star1"));
     }
 
     [Fact]
@@ -288,7 +298,7 @@ public class LevelTests : GameTest
 
         Assert.Equal("Don't kill civilians $ 150 x", Rows("ResultTasks")[3]);
         Assert.True(Task(gc, Task_Type.DontKillCivilian).IsFail);
-        Assert.False(Shown("Star1"));
+        Assert.False(Shown("Star2"));
     }
 
     [Fact]
