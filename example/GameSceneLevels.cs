@@ -250,7 +250,6 @@ static partial class GameScene
         GameObject panel = O("EffectsPanel", lv);
         Sprite icon = Make.Sprite("SniperIcon");
         Make.Button("FadeButton", panel, screenFader.Fade);
-        Make.Button("HeadshotTextButton", panel, () => gc.AddHeadShot());
         Make.Button("SkyButton", panel, () => gc.ChangeSky());
         Make.Button("KnifeButtonsButton", panel, () => ui.showKnifeButtons());
         Make.Button("WeaponIconButton", panel, () => ui.ChangeWeaponIcon(icon));
