@@ -143,10 +143,12 @@ public class MainMenuController : MonoBehaviour
     public void OnSoundVolumeChange()
     {
         SoundController.Instance.soundVolume = soundSlider.value;
+        PlayerPrefs.SetFloat("SoundVolume", soundSlider.value);
     }
     public void OnMusicVolumeChange()
     {
         SoundController.Instance.musicVolume = musicSlider.value;
+        PlayerPrefs.SetFloat("MusicVolume", musicSlider.value);
     }
 
     public void GooglePlayGames()

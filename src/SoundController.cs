@@ -32,9 +32,12 @@ public class SoundController : MonoBehaviour
     [Range(0, 1)]
     public float musicVolume = 1f;
 
+    // The volumes set on the menu's sliders are kept in PlayerPrefs (MainMenuController).
     void Awake()
     {
         Instance = this;
+        soundVolume = PlayerPrefs.GetFloat("SoundVolume", 1f);
+        musicVolume = PlayerPrefs.GetFloat("MusicVolume", 1f);
     }
 
     void Update()

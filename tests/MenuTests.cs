@@ -148,6 +148,14 @@ public class MenuTests : GameTest
         Assert.Equal(0.2f, sound.soundVolume);
         Assert.Equal(0.8f, sound.musicVolume);
         Assert.Equal(0.8f, sound.musicSource.volume);
+        // Kept: Game_Play's sound controller and the next start take them.
+        Host.LoadScene("Game_Play");
+        Run(0.1f);
+        Assert.Equal(0.2f, SoundController.Instance.soundVolume);
+        Assert.Equal(0.8f, SoundController.Instance.musicSource.volume);
+        Host.LoadScene("Main_Menu");
+        Run(0.1f);
+        Assert.Equal(0.2f, Menu.soundSlider.value);
     }
 
     [Fact]

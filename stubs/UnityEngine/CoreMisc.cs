@@ -3,6 +3,7 @@
 // callers' needs; not Unity's code.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -107,7 +108,7 @@ namespace UnityEngine
         }
     }
 
-    // Kept in a file, one key a line: i or s (int or string), key and value, tab-separated and escaped.
+    // Kept in a file, one key a line: i, f or s (int, float or string), key and value, tab-separated and escaped.
     public class PlayerPrefs
     {
         static Dictionary<string, object> values;
@@ -135,6 +136,8 @@ namespace UnityEngine
                     string text = Uri.UnescapeDataString(parts[2]);
                     if (parts[0] == "i" && int.TryParse(text, out int n))
                         values[key] = n;
+                    else if (parts[0] == "f" && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float f))
+                        values[key] = f;
                     else if (parts[0] == "s")
                         values[key] = text;
                 }
@@ -147,8 +150,8 @@ namespace UnityEngine
             var text = new StringBuilder();
             foreach (KeyValuePair<string, object> pair in Values)
             {
-                text.Append(pair.Value is int ? "i\t" : "s\t").Append(Uri.EscapeDataString(pair.Key)).Append('\t')
-                    .Append(Uri.EscapeDataString(pair.Value.ToString())).Append('\n');
+                text.Append(pair.Value is int ? "i\t" : pair.Value is float ? "f\t" : "s\t").Append(Uri.EscapeDataString(pair.Key)).Append('\t')
+                    .Append(Uri.EscapeDataString(Convert.ToString(pair.Value, CultureInfo.InvariantCulture))).Append('\n');
             }
             string dir = Path.GetDirectoryName(loadedFrom);
             if (!string.IsNullOrEmpty(dir))
@@ -163,6 +166,14 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int n ? n : defaultValue;
+
+        public static void SetFloat(string key, float value)
+        {
+            Values[key] = value;
+            Save();
+        }
+
+        public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 
         public static void SetString(string key, string value)
         {
