@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Adds a sine offset on local Y each frame while bobbing. The horizontal and vertical strengths
-/// are inspector values and are not read from input here.
+/// Sets local Y to midPoint plus a sine offset each frame while bobbing. The horizontal and
+/// vertical strengths are inspector values and are not read from input here.
 /// </summary>
 public class CameraHandler : MonoBehaviour
 {

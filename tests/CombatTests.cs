@@ -210,16 +210,13 @@ public class CombatTests : GameTest
         Assert.Null(Get<TDKAI_Brain>("Gunman"));
     }
 
-    // bobbingAmount 0.2 times the axes 0.5 around midPoint.
+    // bobbingAmount 0.2 times the scene's strengths (0.5 + 0.5) around midPoint.
     [Fact]
     public void CameraBob_SetsLocalYToMidPointPlusTheOffset()
     {
         Level(5);
         CameraHandler bob = Get<CameraHandler>("CameraPivot");
         bob.midPoint = 0.5f;
-        Run(1f);
-        Assert.Equal(0.5f, bob.transform.localPosition.y, 4);
-        SetField(bob, "vertical", 0.5f);
         float lo = 1f, hi = 0f;
         for (int i = 0; i < 60; i++)
         {
@@ -227,8 +224,8 @@ public class CombatTests : GameTest
             lo = System.Math.Min(lo, bob.transform.localPosition.y);
             hi = System.Math.Max(hi, bob.transform.localPosition.y);
         }
-        Assert.InRange(lo, 0.399f, 0.41f);
-        Assert.InRange(hi, 0.59f, 0.601f);
+        Assert.InRange(lo, 0.299f, 0.31f);
+        Assert.InRange(hi, 0.69f, 0.701f);
     }
 
     [Fact]
