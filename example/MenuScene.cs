@@ -137,6 +137,7 @@ static class MenuScene
             speed = 4
         };
         Make.Button("Back", screen, menu.OnBackButtonClick);
+        Make.Button("Menu", screen, menu.OnMenuButtonClick);
         return screen;
     }
 
@@ -200,6 +201,7 @@ static class MenuScene
         Make.Button("Select", screen, store.OnSelectButtonClick);
         Make.Button("StorePlay", screen, store.PlayButton);
         Make.Button("Back", screen, menu.OnBackButtonClick);
+        Make.Button("Menu", screen, menu.OnMenuButtonClick);
         return screen;
     }
 }

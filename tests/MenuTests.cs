@@ -60,7 +60,8 @@ public class MenuTests : GameTest
         {
             ("Store", "StoreScreen"), ("Back", "MenuScreen"), ("NewGame", "StoreScreen"), ("Back", "MenuScreen"),
             ("Missions", "MissionsScreen"), ("Back", "MenuScreen"), ("MoreGames", "MoreGamesScreen"),
-            ("Back", "MenuScreen"), ("Exit", "ExitScreen"), ("Back", "MenuScreen")
+            ("Back", "MenuScreen"), ("Store", "StoreScreen"), ("StorePlay", "MissionsScreen"), ("Menu", "MenuScreen"),
+            ("Store", "StoreScreen"), ("Menu", "MenuScreen"), ("Exit", "ExitScreen"), ("Back", "MenuScreen")
         };
         foreach ((string button, string screen) in steps)
         {
