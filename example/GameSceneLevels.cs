@@ -29,7 +29,8 @@ static partial class GameScene
         lh.levelStartDetails = message;
         lh.levelCompleteDetails = "Mission " + n + " complete!";
         lh.levelFailDetails = "Mission " + n + " failed.";
-        lh.levelSideObjective = new[] { "Follow the briefing", "Watch your back", "The exit is behind you" };
+        // The second objective waits for the reinforcements' kill count: only level 3 has them.
+        lh.levelSideObjective = new[] { "Follow the briefing" };
         lh.isKillEnemies = true;
         lh.TotalEnemies = enemies;
         lh.timeDelayToAlert = 10;
@@ -68,6 +69,7 @@ static partial class GameScene
         // The camera looks 0.6 right of the player: it sees Cover1 from the start, Cover2 from Cover1.
         CoverInfo c1 = Cover(lv, "Cover1", 1.5f, 6, EnterType.Cover);
         CoverInfo c2 = Cover(lv, "Cover2", 2.3f, 13, EnterType.Normal);
+        c2.gameObject.tag = "Parkour";
         c1.isStartPoint = true;
         c1.isTakeCover = true;
         c1.indicationEffect.SetActive(true);
@@ -131,6 +133,7 @@ static partial class GameScene
         lh.EnemyWaves = new[] { wave1, wave2 };
         lh.WavesIndex = new[] { 2, 2 };
         lh.totalKilledEnemiesToReinforcement = 2;
+        lh.levelSideObjective = new[] { "Follow the briefing", "Watch your back", "The exit is behind you" };
         lh.LastAttackingEnemeies = last;
         lh.timeDelayToAlert = 15;
 

@@ -116,7 +116,8 @@ public class LevelTests : GameTest
         Assert.Equal("killed : 0", Text("Killed"));
         Assert.Equal("alive : 3", Text("Alive"));
         Assert.Equal("5", Text("Grenades"));
-        Run(5.6f);
+        // Level 1 has no reinforcements, so its only side objective stays.
+        Run(11.1f);
         Assert.Equal("Follow the briefing", Text("SideObjective"));
 
         Shoot("Soldier1", false);
