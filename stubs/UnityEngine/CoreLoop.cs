@@ -48,7 +48,7 @@ namespace UnityEngine
 
         public float progress { get; internal set; }
 
-        public bool isDone { get; internal set; }
+        internal bool isDone { get; set; }
     }
 
     internal sealed class Routine
@@ -535,13 +535,6 @@ namespace UnityEngine
         }
 
         public static void Frame(float deltaTime = 1f / 60f) => Engine.Frame(deltaTime);
-
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds * 60f - 1e-3f);
-            for (int i = 0; i < frames && !QuitRequested; i++)
-                Engine.Frame(1f / 60f);
-        }
 
         public static void Reset()
         {

@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
 
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
 
         internal static void Reset()
         {
@@ -66,12 +66,11 @@ namespace UnityEngine
     public class Input
     {
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static Vector3 mouse;
 
-        public static Vector3 mousePosition => mouse;
+        // No mouse here: the pointer rests at the screen's corner and its axes read 0.
+        public static Vector3 mousePosition => Vector3.zero;
 
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+        public static float GetAxis(string axisName) => 0f;
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
 
@@ -83,15 +82,9 @@ namespace UnityEngine
                 keys.Remove(key);
         }
 
-        public static void SetAxis(string name, float value) => axes[name] = value;
-
-        public static void SetMousePosition(Vector3 position) => mouse = position;
-
         internal static void Clear()
         {
             keys.Clear();
-            axes.Clear();
-            mouse = default;
         }
     }
 

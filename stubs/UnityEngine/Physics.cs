@@ -23,9 +23,8 @@ namespace UnityEngine
     {
         private int mask;
 
-        // Host setting: layer names known to NameToLayer (Unity's built-in ones plus the one src
-        // names); a host may add more.
-        public static readonly Dictionary<string, int> hostLayers = new Dictionary<string, int>
+        // The layer names known to NameToLayer: Unity's built-in ones plus the one src names.
+        internal static readonly Dictionary<string, int> hostLayers = new Dictionary<string, int>
         {
             { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
             { "StreetLight", 8 },
