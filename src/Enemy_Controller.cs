@@ -88,11 +88,11 @@ public class Enemy_Controller : MonoBehaviour {
     private int index;
     private bool once;
 
-    // Use this for initialization
     void Awake()  {
         Enemy_Start_Health = Enemy_Health;
     }
 
+    // Use this for initialization
     void Start()  {
 
         if (EC == null) {
