@@ -2,9 +2,11 @@ using UnityEngine;
 
 namespace SelnoRel
 {
-    // An enemy aircraft on a strike run (AircraftCR.Attack): it flies to `destination` and leaves,
-    // unless the player's guns bring its health to zero first. Either way the HUD air-raid alert and
-    // the anti-aircraft button go away with it.
+    /// <summary>
+    /// An enemy aircraft on a strike run (AircraftCR.Attack): it flies to `destination` and leaves,
+    /// unless the player's guns bring its health to zero first. Either way the HUD air-raid alert and
+    /// the anti-aircraft button go away with the last aircraft left.
+    /// </summary>
     public class AircraftController : MonoBehaviour
     {
         public int health = 100;
@@ -46,8 +48,12 @@ namespace SelnoRel
 
         void Remove()
         {
-            RFPSUIController.SharedInstance.DeActivateAirCraftAlert();
-            RFPSUIController.SharedInstance.DeActivateAntiAirCraftButton();
+            // Destroy is deferred, so this aircraft is still among those found.
+            if (FindObjectsOfType(typeof(AircraftController)).Length == 1)
+            {
+                RFPSUIController.SharedInstance.DeActivateAirCraftAlert();
+                RFPSUIController.SharedInstance.DeActivateAntiAirCraftButton();
+            }
             Destroy(gameObject);
         }
     }
