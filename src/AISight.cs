@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// Eyes of a shooter AI (a child of its TDKAI_Brain). When the Player is within sightRange and in
-// line of sight, the AI is alerted and its brain gets the player as Target; once the player is out
-// of range the brain loses it again.
+/// <summary>
+/// Eyes of a shooter AI (a child of its TDKAI_Brain). When the Player is within sightRange and in
+/// line of sight, the AI is alerted and its brain gets the player as Target; once the player is out
+/// of range the brain loses it again.
+/// </summary>
 public class AISight : MonoBehaviour
 {
     public bool Alerted;

@@ -2,9 +2,11 @@ using System.Collections;
 using SelnoRel;
 using UnityEngine;
 
-// Air-raid controller of a level. Attack() sends one aircraft on a strike run over the level,
-// raising the HUD air-raid alert and offering the anti-aircraft gun; DropSoldiers(count) drops a
-// wave of soldiers at the drop point for the WavesManager.
+/// <summary>
+/// Air-raid controller of a level. Attack() sends one aircraft on a strike run over the level,
+/// raising the HUD air-raid alert and offering the anti-aircraft gun; DropSoldiers(count) drops a
+/// wave of soldiers at the drop point for the WavesManager.
+/// </summary>
 public class AircraftCR : MonoBehaviour
 {
     public static AircraftCR Instance;

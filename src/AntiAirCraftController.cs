@@ -2,9 +2,11 @@ using SelnoRel;
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 
-// The anti-aircraft gun the player can man (GameController.SwitchController). While manned, the
-// look pad turns the gun and its camera, and holding Fire1 shoots along the camera at fireRate,
-// damaging an aircraft that the shot hits.
+/// <summary>
+/// The anti-aircraft gun the player can man (GameController.SwitchController). While manned, the
+/// look pad turns the gun and its camera, and holding Fire1 shoots along the camera at fireRate,
+/// damaging an aircraft that the shot hits.
+/// </summary>
 public class AntiAirCraftController : MonoBehaviour
 {
     public Camera mainCamera;

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// Enemy bullet (Enemy_Controller.Shoot_*): flies along its forward at `speed`, and the first thing
-// on its path this frame stops it; a Health hit there, directly or through a Hitmark, takes
-// damageValue. A bullet that hits nothing is removed after lifeTime seconds.
+/// <summary>
+/// Enemy bullet (Enemy_Controller.Shoot_*): flies along its forward at `speed`, and the first thing
+/// on its path this frame stops it; a Health hit there, directly or through a Hitmark, takes
+/// damageValue. A bullet that hits nothing is removed after lifeTime seconds.
+/// </summary>
 public class Bullet : MonoBehaviour
 {
     public float damageValue;

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// Third-person shoulder camera: the rig follows `target` over the current shoulder and turns by
-// the touch-look deltas of UI_Aim. Its children (camera pivot, camera) keep their local poses,
-// which CamReposition and InputControl manage.
+/// <summary>
+/// Third-person shoulder camera: the rig follows `target` over the current shoulder and turns by
+/// the touch-look deltas of UI_Aim. Its children (camera pivot, camera) keep their local poses,
+/// which CamReposition and InputControl manage.
+/// </summary>
 public class CameraRig : MonoBehaviour
 {
     public enum Shoulder

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Health of a car; the car is destroyed when it runs out.
+/// <summary>
+/// Health of a car; the car is destroyed when it runs out.
+/// </summary>
 public class CarHealth : MonoBehaviour
 {
     public float health = 100f;

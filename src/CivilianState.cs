@@ -1,4 +1,6 @@
-// States of a civilian (CivilianAIManager.currentState).
+/// <summary>
+/// States of a civilian (CivilianAIManager.currentState).
+/// </summary>
 public enum CivilianState
 {
     IDLE,

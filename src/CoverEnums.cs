@@ -1,4 +1,6 @@
-// How the player moves to a cover point (CoverInfo.moveBehavior; PlayerCoverManager's move speeds).
+/// <summary>
+/// How the player moves to a cover point (CoverInfo.moveBehavior; PlayerCoverManager's move speeds).
+/// </summary>
 public enum MoveBehavior
 {
     Normal,
@@ -6,14 +8,18 @@ public enum MoveBehavior
     Fast
 }
 
-// What the player does on reaching a cover point (CoverInfo.enterType).
+/// <summary>
+/// What the player does on reaching a cover point (CoverInfo.enterType).
+/// </summary>
 public enum EnterType
 {
     Normal,
     Cover
 }
 
-// How the player leaves a cover point (CoverInfo.exitType).
+/// <summary>
+/// How the player leaves a cover point (CoverInfo.exitType).
+/// </summary>
 public enum ExitType
 {
     Normal,

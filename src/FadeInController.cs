@@ -1,4 +1,6 @@
-// Enabling it fades the Image on this object in to opaque over duration, then it disables itself.
+/// <summary>
+/// Enabling it fades the Image on this object in to opaque over duration, then it disables itself.
+/// </summary>
 public class FadeInController : ImageFade
 {
     protected override float TargetAlpha

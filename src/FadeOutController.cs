@@ -1,4 +1,6 @@
-// Enabling it fades the Image on this object out to clear over duration, then it disables itself.
+/// <summary>
+/// Enabling it fades the Image on this object out to clear over duration, then it disables itself.
+/// </summary>
 public class FadeOutController : ImageFade
 {
     protected override float TargetAlpha

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Game state shared between the menu and the gameplay scene.
+/// <summary>
+/// Game state shared between the menu and the gameplay scene.
+/// </summary>
 public static class Globals
 {
     // Index into GameController.Players.

@@ -1,4 +1,6 @@
-// Stages of a helicopter drop (HeliManager).
+/// <summary>
+/// Stages of a helicopter drop (HeliManager).
+/// </summary>
 public enum HeliState
 {
     Start,

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Hitbox on a character's collider: hits on it damage HealthScript, with DamageMultiplier added.
+/// <summary>
+/// Hitbox on a character's collider: hits on it damage HealthScript, with DamageMultiplier added.
+/// </summary>
 public class Hitmark : MonoBehaviour
 {
     public Health HealthScript;

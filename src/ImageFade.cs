@@ -2,8 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-// Enabling a fade moves the alpha of the Image on this object to its target over duration, then it
-// disables itself (FadeInController, FadeOutController).
+/// <summary>
+/// Enabling a fade moves the alpha of the Image on this object to its target over duration, then it
+/// disables itself (FadeInController, FadeOutController).
+/// </summary>
 public abstract class ImageFade : MonoBehaviour
 {
     public float duration = 1f;

@@ -19,7 +19,9 @@ namespace PlayerInventory
         public bool purchased;
     }
 
-    // The player's guns and whether the store has sold each one.
+    /// <summary>
+    /// The player's guns and whether the store has sold each one.
+    /// </summary>
     [System.Serializable]
     public class InventoryDetail
     {

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace PlayerInventory
 {
-    // Opens the player's inventory screen.
+    /// <summary>
+    /// Opens the player's inventory screen.
+    /// </summary>
     public class InventorySystem : MonoBehaviour
     {
         public static InventorySystem Instance;

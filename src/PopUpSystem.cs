@@ -2,7 +2,9 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Yes/no pop-up shared by the scene; listeners subscribe to YesButton/NoButton.
+/// <summary>
+/// Yes/no pop-up shared by the scene; listeners subscribe to YesButton/NoButton.
+/// </summary>
 public class PopUpSystem : MonoBehaviour
 {
     public static PopUpSystem Instance;

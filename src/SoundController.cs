@@ -1,7 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// Music and sound effects of a scene.
+/// <summary>
+/// Music and sound effects of a scene.
+/// </summary>
 public class SoundController : MonoBehaviour
 {
     public enum SoundType

@@ -10,7 +10,9 @@ public enum Surface
     dirt
 }
 
-// Marks a collider's material, which picks the bullet impact effect.
+/// <summary>
+/// Marks a collider's material, which picks the bullet impact effect.
+/// </summary>
 public class SurfaceType : MonoBehaviour
 {
     public Surface TypeOfSurface;

@@ -1,4 +1,6 @@
-// Kinds of mission task (TaskMeta.Type).
+/// <summary>
+/// Kinds of mission task (TaskMeta.Type).
+/// </summary>
 public enum Task_Type
 {
     AllKill,
@@ -15,12 +17,16 @@ public enum Task_Type
     DontKillCivilian
 }
 
-// Kinds of mission reward (RewardMeta.Type); no kind is named by the scripts.
+/// <summary>
+/// Kinds of mission reward (RewardMeta.Type); no kind is named by the scripts.
+/// </summary>
 public enum Reward_Type
 {
 }
 
-// The screen a task row is built for: briefing, in-game list or results.
+/// <summary>
+/// The screen a task row is built for: briefing, in-game list or results.
+/// </summary>
 public enum TaskUIType
 {
     GameStart,

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The player's kill count and the HUD kill mark.
+/// <summary>
+/// The player's kill count and the HUD kill mark.
+/// </summary>
 public class UIControl : MonoBehaviour
 {
     public GameObject killMark;

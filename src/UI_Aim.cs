@@ -1,9 +1,11 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-// Touch-look pad: while a finger drags on it, canMouseLook is true and xDelta/yDelta hold this
-// frame's drag in pixels. Readers use them in Update; they are cleared in LateUpdate, so a finger
-// that stops moving gives zero deltas.
+/// <summary>
+/// Touch-look pad: while a finger drags on it, canMouseLook is true and xDelta/yDelta hold this
+/// frame's drag in pixels. Readers use them in Update; they are cleared in LateUpdate, so a finger
+/// that stops moving gives zero deltas.
+/// </summary>
 public class UI_Aim : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     public static bool canMouseLook;

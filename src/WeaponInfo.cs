@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Per-gun data; WeaponControl and TDKAI_Brain do the firing with it.
+/// <summary>
+/// Per-gun data; WeaponControl and TDKAI_Brain do the firing with it.
+/// </summary>
 public class WeaponInfo : MonoBehaviour
 {
     // The character holding the gun (set by the AI).

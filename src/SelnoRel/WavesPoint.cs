@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace SelnoRel
 {
-    // A cover point for wave enemies (WavesManager.wavesPoints); isUsed once it is handed out.
+    /// <summary>
+    /// A cover point for wave enemies (WavesManager.wavesPoints); isUsed once it is handed out.
+    /// </summary>
     [System.Serializable]
     public class WavesPoint
     {
