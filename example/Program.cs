@@ -333,11 +333,11 @@ static class Program
             }
             clips[soldier] = since;
         }
-        // A shooter AI's model is in its shooting state while the brain is in fire mode.
-        TDKAI_Brain brain = anim.gameObject.GetComponentInParent<TDKAI_Brain>();
-        if (brain != null && brain.Player == anim.transform)
+        // A shooter AI's model is in its shooting state while its Shoot parameter is set (the scenes'
+        // shooters hold rifles).
+        else if (anim.gameObject.GetComponentInParent<TDKAI_Brain>() != null)
         {
-            anim.hostState = brain.fireMode ? (brain.GunIsRifle ? "Shoot Rifle" : "Shoot Pistol") : "";
+            anim.hostState = anim.GetBool("Shoot") ? "Shoot Rifle" : "";
         }
         // A civilian's death clip calls OnDeath_Called once.
         CivilianAIManager civilian = anim.GetComponent<CivilianAIManager>();

@@ -338,6 +338,7 @@ public class TDKAI_Brain : MonoBehaviour
 				aimMode = false;
 				fireMode = false;
 			}
+			anim.SetBool("Shoot", fireMode);
 
 			if (GunIsRifle)
 			{

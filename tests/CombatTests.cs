@@ -196,7 +196,7 @@ public class CombatTests : GameTest
         Run(3f);
         Assert.True(brain.hasTarget);
         Assert.Same(p.transform, brain.Target);
-        Assert.True(brain.fireMode);
+        Assert.True(brain.Player.GetComponent<Animator>().GetBool("Shoot"));
         Assert.True(gun.AmmoLeft < 60);
         Assert.True(p.GetComponent<Health>().health < 100f);
 
