@@ -179,7 +179,7 @@ static partial class GameScene
             Task(Task_Type.MaxBullet, "Fire fewer than 30 bullets", 30, 100));
         GameObject lv = lh.gameObject;
         GameObject ai = O("Gunman", lv);
-        Shooter(ai).waypoint = O("GunmanPost", lv, X, 0, 18).transform;
+        Shooter(ai).waypoint = O("GunmanPost", lv, X, 0, 12).transform;
         ai.transform.position = new Vector3(X, 0, 20);
 
         // Left of the start: the ladder (facing it pins the player), behind it the slide ground; right: a
@@ -343,7 +343,6 @@ static partial class GameScene
     // gun, eyes (AISight) and a head hitbox.
     static TDKAI_Brain Shooter(GameObject s)
     {
-        s.AddComponent<Animator>();
         s.AddComponent<NavMeshAgent>();
         CapsuleCollider body = s.AddComponent<CapsuleCollider>();
         body.center = new Vector3(0, 0.9f, 0);
@@ -354,7 +353,7 @@ static partial class GameScene
         s.AddComponent<bl_MiniMapItem>();
         GameObject model = O("Model", s);
         model.AddComponent<Animator>();
-        Transform hand = O("RightHand", model, 0.3f, 1.3f, 0.4f).transform;
+        Transform hand = O("RightHand", model, 0.2f, 1.3f, 0.4f).transform;    // shots pass 0.2 right of the aim: inside a 0.3 body
         GameObject gun = O("AIRifle", s, 0.3f, 1.3f, 0.4f);
         WeaponInfo info = gun.AddComponent<WeaponInfo>();
         info.bulletspawn = O("AIMuzzle", gun, 0.3f, 1.3f, 0.7f).transform;

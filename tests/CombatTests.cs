@@ -185,7 +185,8 @@ public class CombatTests : GameTest
         Assert.Equal(1, GameController.Instance.currentLevel.killedEnemies);
     }
 
-    // Job 21: shooter AI (the gunman is removed 10 s after death).
+    // Job 21: shooter AI (it stops DistanceToWaypoint short of its post; the gunman is removed 10 s after
+    // death).
     [Fact]
     public void ShooterAI_SeesAimsFiresDiesAndDespawns()
     {
@@ -199,12 +200,14 @@ public class CombatTests : GameTest
         Assert.True(brain.Player.GetComponent<Animator>().GetBool("Shoot"));
         Assert.True(gun.AmmoLeft < 60);
         Assert.True(p.GetComponent<Health>().health < 100f);
+        Assert.Equal(14f, brain.transform.position.z, 0.1f);
 
         Health gunman = brain.GetComponent<Health>();
         p.transform.position = new Vector3(0.7f, 0, 2f);
         Press("Fire1", 2f);
         Run(0.1f);
         Assert.False(gunman.alive);
+        Assert.False(brain.GetComponent<CapsuleCollider>().enabled);
         Assert.Equal(1, GameController.Instance.currentLevel.killedEnemies);
         Run(10.5f);
         Assert.Null(Get<TDKAI_Brain>("Gunman"));
