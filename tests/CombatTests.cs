@@ -6,16 +6,6 @@ using Xunit;
 
 public class CombatTests : GameTest
 {
-    static GameObject Level(int n)
-    {
-        PlayerPrefs.SetInt("CurrentMission", n);
-        Host.LoadScene("Game_Play");
-        Run(0.1f);
-        Click("StartButton");
-        Run(0.1f);
-        return GameObject.FindWithTag("Player");
-    }
-
     static T Get<T>(string name) where T : Component
     {
         return Program.Find<T>(name);
@@ -26,11 +16,6 @@ public class CombatTests : GameTest
         CrossPlatformInputManager.SetButtonDown(button);
         Run(seconds);
         CrossPlatformInputManager.SetButtonUp(button);
-    }
-
-    static void SetField(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
     static TaskMeta Task(Task_Type type)
@@ -51,7 +36,7 @@ public class CombatTests : GameTest
         go.AddComponent<Animator>();
         Health health = go.AddComponent<Health>();
         health.health = hp;
-        SetField(health, "DamageShower", damageShower);
+        GameScene.Set(health, "DamageShower", damageShower);
         return health;
     }
 
@@ -59,7 +44,7 @@ public class CombatTests : GameTest
     [Fact]
     public void PlayerControl_StickAndButtonsDriveTheAnimator()
     {
-        GameObject p = Level(5);
+        GameObject p = Play(5).mainController;
         Animator anim = p.GetComponent<Animator>();
         CrossPlatformInputManager.SetAxis("Vertical", 0.5f);
         Run(1f);
@@ -87,7 +72,7 @@ public class CombatTests : GameTest
     [Fact]
     public void Shooting_FireKillsTheSoldierInLineAndCountsShots()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         WeaponInfo pistol = p.GetComponent<WeaponControl>().Pistol.GetComponent<WeaponInfo>();
         Enemy_Controller soldier = Get<Enemy_Controller>("Soldier1");
         Press("Fire1", 1f);
@@ -103,7 +88,7 @@ public class CombatTests : GameTest
     [Fact]
     public void Cover_NextCoverButtonWalksThePlayerIntoCover()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         CoverInfo c1 = Get<CoverInfo>("Cover1");
         Assert.True(c1.indicationEffect.activeSelf);
         Click("NextCoverButton");
@@ -128,7 +113,7 @@ public class CombatTests : GameTest
     [Fact]
     public void ParkourAndLadder_ClimbVaultsAndTheLadderIsClimbed()
     {
-        GameObject p = Level(4);
+        GameObject p = Play(4).mainController;
         Animator anim = p.GetComponent<Animator>();
         CrossPlatformInputManager.SetButtonDown("Climb");
         bool vaulted = false;
@@ -164,7 +149,7 @@ public class CombatTests : GameTest
     [Fact]
     public void EnemySoldier_AlertsAttacksHurtsThePlayerAndDies()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         Enemy_Controller soldier = Get<Enemy_Controller>("Soldier1");
         Health health = p.GetComponent<Health>();
         Run(1f);
@@ -189,7 +174,7 @@ public class CombatTests : GameTest
     [Fact]
     public void ShooterAI_SeesAimsFiresDiesAndDespawns()
     {
-        GameObject p = Level(4);
+        GameObject p = Play(4).mainController;
         TDKAI_Brain brain = Get<TDKAI_Brain>("Gunman");
         WeaponInfo gun = brain.Gun.GetComponent<WeaponInfo>();
         gun.maxSprayX = gun.maxSprayY = 0f;
@@ -214,12 +199,12 @@ public class CombatTests : GameTest
     [Fact]
     public void CameraBob_SetsLocalYToMidPointPlusTheOffset()
     {
-        Level(5);
+        Play(5);
         CameraHandler bob = Get<CameraHandler>("CameraPivot");
         bob.midPoint = 0.5f;
         Run(1f);
         Assert.Equal(0.5f, bob.transform.localPosition.y, 4);
-        SetField(bob, "vertical", 0.5f);
+        GameScene.Set(bob, "vertical", 0.5f);
         float lo = 1f, hi = 0f;
         for (int i = 0; i < 60; i++)
         {
@@ -234,7 +219,7 @@ public class CombatTests : GameTest
     [Fact]
     public void CameraAndCanvas_FollowTheAimAndCoverStances()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         CameraRig rig = Get<CameraRig>("CameraRig");
         RectTransform canvas = Get<RectTransform>("PlayerHud");
         Press("Fire1", 1f);
@@ -256,7 +241,7 @@ public class CombatTests : GameTest
     [Fact]
     public void Shooting_FireRateEmptyClickAndWeaponSwitch()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         WeaponControl weapons = p.GetComponent<WeaponControl>();
         WeaponInfo rifle = weapons.Rifle.GetComponent<WeaponInfo>();
         Click("SwitchWeaponButton");
@@ -291,7 +276,7 @@ public class CombatTests : GameTest
     [Fact]
     public void Shooting_HitsCiviliansCarsBodiesAndSurfaces()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         GameObject civilian = GameObject.FindWithTag("Civilian");
         civilian.GetComponent<UnityEngine.AI.NavMeshAgent>().nextPosition = new Vector3(0.7f, 0, 3);
         Shoot(p, 0.7f, 0);
@@ -300,11 +285,11 @@ public class CombatTests : GameTest
         Shoot(p, 1.5f, 0);
         Assert.Equal(1, Count("BrickEffect(Clone)"));
 
-        p = Level(4);
+        p = Play(4).mainController;
         Shoot(p, -3f, 2.5f);
         Assert.Equal(75f, Get<CarHealth>("Car").health);
 
-        p = Level(5);
+        p = Play(5).mainController;
         Transform drum = Get<Transform>("OilDrum");
         Shoot(p, 3.7f, 2f);
         Assert.True(drum.position.z > 8.5f);
@@ -314,7 +299,7 @@ public class CombatTests : GameTest
     [Fact]
     public void Shooting_HeadHitsKillAsHeadshotsBodyHitsDoNot()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         Enemy_Controller s1 = Get<Enemy_Controller>("Soldier1");
         Enemy_Controller s2 = Get<Enemy_Controller>("Soldier2");
         Press("Fire1", 0.1f);
@@ -327,7 +312,7 @@ public class CombatTests : GameTest
         Assert.Equal(2, GameController.Instance.currentLevel.killedEnemies);
         Assert.Equal(1, Task(Task_Type.Headshot).CurrentProgress);
 
-        p = Level(5);
+        p = Play(5).mainController;
         Shoot(p, 0.7f, 0);
         Assert.False(Get<Health>("Target1").alive);
         Assert.Equal(1, Task(Task_Type.Headshot).CurrentProgress);
@@ -336,7 +321,7 @@ public class CombatTests : GameTest
     [Fact]
     public void EnemyHealthBar_ShowsTheHealthLeftOfTheStartingHealth()
     {
-        Level(1);
+        Play(1);
         Enemy_Controller s3 = Get<Enemy_Controller>("Soldier3");
         EnemyDemageManager body = s3.GetComponent<EnemyDemageManager>();
         Image bar = (Image)typeof(Enemy_Controller).GetField("healthSprite", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s3);
@@ -356,7 +341,7 @@ public class CombatTests : GameTest
     [InlineData("Shoot_Rifle_Boss")]
     public void EnemyBullets_FlyToThePlayerAndHurtHimUntilGameOver(string shoot)
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         Enemy_Controller s1 = Get<Enemy_Controller>("Soldier1");
         s1.transform.rotation = Quaternion.Euler(0, 180, 0);
         typeof(Enemy_Controller).GetMethod(shoot).Invoke(s1, null);
@@ -376,7 +361,7 @@ public class CombatTests : GameTest
     [Fact]
     public void EnemySoldier_PatrolsAndIsAlertedByZoneOrHit()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         Enemy_Controller s3 = Get<Enemy_Controller>("Soldier3");
         Run(1f);
         Assert.Equal(0, s3.E_pos);
@@ -400,7 +385,7 @@ public class CombatTests : GameTest
     [Fact]
     public void EnemyBoss_ApproachesStopsWithin12AndShoots()
     {
-        GameObject p = Level(3);
+        GameObject p = Play(3).mainController;
         GameObject group = GameController.Instance.currentLevel.LastAttackingEnemeies;
         Enemy_Controller boss = group.transform.GetChild(0).GetComponent<Enemy_Controller>();
         boss.transform.position = new Vector3(-5, 0, 12);
@@ -448,7 +433,7 @@ public class CombatTests : GameTest
     [Fact]
     public void ShooterAI_WalksWithinRunningRangeAndRunsBeyond()
     {
-        GameObject p = Level(4);
+        GameObject p = Play(4).mainController;
         TDKAI_Brain brain = Get<TDKAI_Brain>("Gunman");
         p.transform.position = new Vector3(0.7f, 0, -20);
         Transform post = new GameObject("Post").transform;
@@ -469,7 +454,7 @@ public class CombatTests : GameTest
     [Fact]
     public void ShooterAI_SightNeedsRangeAndLineOfSightFarAIDespawns()
     {
-        GameObject p = Level(4);
+        GameObject p = Play(4).mainController;
         TDKAI_Brain brain = Get<TDKAI_Brain>("Gunman");
         p.transform.position = new Vector3(0.7f, 0, -15);
         Run(0.1f);
@@ -496,7 +481,7 @@ public class CombatTests : GameTest
     [Fact]
     public void Cover_RayOffersOnlyOfferedCoversAutoCoverNeedsAllThreeRays()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         CoverSystemControl cover = p.GetComponent<CoverSystemControl>();
         GameObject c1 = Get<CoverInfo>("Cover1").indicationEffect;
         p.transform.position = new Vector3(2f, 0, 0);
@@ -521,7 +506,7 @@ public class CombatTests : GameTest
     [Fact]
     public void ParkourAndLadder_HighWallClimbsSlideGroundSlidesLadderRules()
     {
-        GameObject p = Level(4);
+        GameObject p = Play(4).mainController;
         Animator anim = p.GetComponent<Animator>();
         p.transform.position = new Vector3(3.9f, 0, 0);
         p.transform.rotation = Quaternion.Euler(0, 90, 0);
@@ -557,7 +542,7 @@ public class CombatTests : GameTest
     [Fact]
     public void Cover_CoverButtonTakesCover()
     {
-        GameObject p = Level(1);
+        GameObject p = Play(1).mainController;
         p.transform.position = new Vector3(1.5f, 0, 4f);
         Run(0.2f);
         RFPSUIController.SharedInstance.OnCoverButtonStatus(true);

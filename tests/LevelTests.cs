@@ -8,25 +8,6 @@ using Xunit;
 
 public class LevelTests : GameTest
 {
-    // The scene is built and awake; Start runs with the first frame.
-    static GameController Load(int mission, bool frame = true)
-    {
-        PlayerPrefs.SetInt("CurrentMission", mission);
-        Host.LoadScene("Game_Play");
-        if (frame)
-        {
-            Program.Frame();
-        }
-        return Find<GameController>();
-    }
-
-    static GameController Begin(int mission)
-    {
-        GameController gc = Load(mission);
-        Click("StartButton");
-        return gc;
-    }
-
     static string Text(string name)
     {
         return Program.Find<Text>(name).text;
@@ -87,7 +68,7 @@ public class LevelTests : GameTest
     [Fact]
     public void Tasks_KillsHeadshotsShotsAndCivilianDeathsUpdateTheTaskList()
     {
-        GameController gc = Begin(1);
+        GameController gc = Play(1);
 
         Shoot("Soldier1", false);
         Program.Frame();
@@ -110,7 +91,7 @@ public class LevelTests : GameTest
     public void Hud_ShowsEnemyCounterGrenadesSideObjectiveAndCountsKills()
     {
         PlayerPrefs.SetInt("Grenades", 5);
-        Begin(1);
+        Play(1);
 
         Assert.True(Shown("EnemyCounter"));
         Assert.Equal("killed : 0", Text("Killed"));
@@ -154,7 +135,7 @@ public class LevelTests : GameTest
     [Fact]
     public void MissionComplete_FinishPointShowsResultsPaysAndUnlocksNextMission()
     {
-        GameController gc = Begin(1);
+        GameController gc = Play(1);
         Shoot("Soldier1", false);
         Shoot("Soldier2", true);
 
@@ -179,7 +160,7 @@ public class LevelTests : GameTest
     [Fact]
     public void MissionFailed_PlayerDeathHidesHudThenShowsFailPopupAndPauses()
     {
-        Begin(1);
+        Play(1);
 
         GameObject.FindWithTag("Player").GetComponent<Health>().Takedamage(200f);
         Program.Frame();
@@ -199,7 +180,7 @@ public class LevelTests : GameTest
     [InlineData("HomeButton", 4, null, 4)]
     public void LevelButtons_LoadTheirSceneWithTheRightLevel(string button, int mission, string title, int next)
     {
-        GameController old = Begin(mission);
+        GameController old = Play(mission);
         CompleteMission(old);
         Program.Frame();
 
@@ -222,7 +203,7 @@ public class LevelTests : GameTest
     [Fact]
     public void Pause_StopsTimeShowsPanelSliderSetsSensitivityAndResumeRestarts()
     {
-        GameController gc = Begin(1);
+        GameController gc = Play(1);
 
         Click("PauseButton");
         float paused = Time.time;
@@ -246,7 +227,7 @@ public class LevelTests : GameTest
     [Fact]
     public void MaxBullet_TheLimitthShotFailsTheTask()
     {
-        GameController gc = Begin(4);
+        GameController gc = Play(4);
         TaskMeta task = Task(gc, Task_Type.MaxBullet);
 
         for (int i = 0; i < 29; i++)
@@ -266,7 +247,7 @@ public class LevelTests : GameTest
     [Fact]
     public void Headshot_CountsOnlyHeadHitsOnHealthTargets()
     {
-        GameController gc = Begin(5);
+        GameController gc = Play(5);
 
         Program.Find<Hitmark>("Target1").HealthScript.Takedamage(200f);
         Assert.Equal(new[] { "Down both targets (1/2)", "One headshot (0/1)" }, Rows("TaskRows"));
@@ -279,7 +260,7 @@ public class LevelTests : GameTest
     [Fact]
     public void CivilianKill_StaysAFailureAfterMissionComplete()
     {
-        GameController gc = Begin(1);
+        GameController gc = Play(1);
         CivilianAIManager civilian = Find<CivilianAIManager>();
         civilian.GetComponent<Health>().Takedamage(1000f);
         Run(0.1f);
@@ -294,7 +275,7 @@ public class LevelTests : GameTest
     [Fact]
     public void TaskList_ProgressOnlyRisesTowardTheCountPassedIn()
     {
-        GameController gc = Begin(1);
+        GameController gc = Play(1);
 
         gc.taskUiManager.OnUpdateTaskMeta(2, Task_Type.AllKill);
         gc.taskUiManager.OnUpdateTaskMeta(1, Task_Type.AllKill);
@@ -308,7 +289,7 @@ public class LevelTests : GameTest
     [Fact]
     public void CoverButton_ShownWhileWalkingToNextCoverHiddenOnArrival()
     {
-        Begin(1);
+        Play(1);
         Assert.False(Shown("CoverButton"));
 
         Click("NextCoverButton");
@@ -336,7 +317,7 @@ public class LevelTests : GameTest
         PlayerPrefs.SetInt("TotalCash", 5000);
         PlayerPrefs.SetInt("LevelsCleared", 4);
         PlayerPrefs.SetInt("UnlockedMission", 5);
-        GameController gc = Begin(3);
+        GameController gc = Play(3);
 
         gc.OnMissionComplete();
         CompleteMission(gc);
@@ -350,7 +331,7 @@ public class LevelTests : GameTest
     [Fact]
     public void SniperPopup_NoThanksHidesItAndYesRestoresGunButtonsOnce()
     {
-        Begin(5);
+        Play(5);
         Click("KnifeButtonsButton");
         Assert.False(Shown("GrenadeButton"));
 

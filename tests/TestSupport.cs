@@ -40,6 +40,26 @@ public abstract class GameTest : IDisposable
         Program.Click(name);
     }
 
+    // Game_Play at that mission, built and awake; Start runs with the first frame.
+    protected static GameController Load(int mission, bool frame = true)
+    {
+        PlayerPrefs.SetInt("CurrentMission", mission);
+        Host.LoadScene("Game_Play");
+        if (frame)
+        {
+            Program.Frame();
+        }
+        return Find<GameController>();
+    }
+
+    // ... and started: the briefing's start button pressed.
+    protected static GameController Play(int mission)
+    {
+        GameController game = Load(mission);
+        Click("StartButton");
+        return game;
+    }
+
     // Whether an active object of that name is in the scene, and how many there are.
     protected static bool Shown(string name)
     {

@@ -9,14 +9,6 @@ using Xunit;
 
 public class WorldTests : GameTest
 {
-    static void Play(int mission)
-    {
-        PlayerPrefs.SetInt("CurrentMission", mission);
-        Host.LoadScene("Game_Play");
-        Run(0.1f);
-        Click("StartButton");
-    }
-
     static GameObject Named(string name)
     {
         Transform t = Program.Find<Transform>(name);
