@@ -91,10 +91,12 @@ public class CombatTests : GameTest
         GameObject p = Play(1).mainController;
         CoverInfo c1 = Get<CoverInfo>("Cover1");
         Assert.True(c1.indicationEffect.activeSelf);
+        Assert.False(Shown("CoverButton"));
         Click("NextCoverButton");
         Run(1f);
         Assert.True(Shown("CoverButton"));
         Run(2.5f);
+        Assert.False(Shown("CoverButton"));
         CoverSystemControl cover = p.GetComponent<CoverSystemControl>();
         Assert.True(cover.Cover);
         Assert.True(Vector3.Distance(p.transform.position, c1.targetPoint.position) < 0.3f);

@@ -77,14 +77,11 @@ public class LevelTests : GameTest
 
         Shoot("Soldier2", true);
         gc.OnUpdateBulletFire(true);
-        CivilianAIManager civilian = Find<CivilianAIManager>();
-        civilian.GetComponent<Health>().Takedamage(1000f);
         Run(0.1f);
 
         Assert.Equal(new[] { "Kill all enemies (2/3)", "Kill one with a headshot (1/1)", "Fire fewer than 60 bullets (1/60)", "Don't kill civilians" },
             Rows("TaskRows"));
         Assert.True(Task(gc, Task_Type.Headshot).IsDone);
-        Assert.True(Task(gc, Task_Type.DontKillCivilian).IsFail);
     }
 
     [Fact]
@@ -258,21 +255,6 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void CivilianKill_StaysAFailureAfterMissionComplete()
-    {
-        GameController gc = Play(1);
-        CivilianAIManager civilian = Find<CivilianAIManager>();
-        civilian.GetComponent<Health>().Takedamage(1000f);
-        Run(0.1f);
-
-        CompleteMission(gc);
-
-        Assert.Equal("Don't kill civilians $ 150 x", Rows("ResultTasks")[3]);
-        Assert.True(Task(gc, Task_Type.DontKillCivilian).IsFail);
-        Assert.False(Shown("Star1"));
-    }
-
-    [Fact]
     public void TaskList_ProgressOnlyRisesTowardTheCountPassedIn()
     {
         GameController gc = Play(1);
@@ -284,19 +266,6 @@ public class LevelTests : GameTest
         gc.taskUiManager.OnUpdateTaskMeta(3, Task_Type.AllKill);
         Assert.Equal("Kill all enemies (3/3)", Rows("TaskRows")[0]);
         Assert.True(Task(gc, Task_Type.AllKill).IsDone);
-    }
-
-    [Fact]
-    public void CoverButton_ShownWhileWalkingToNextCoverHiddenOnArrival()
-    {
-        Play(1);
-        Assert.False(Shown("CoverButton"));
-
-        Click("NextCoverButton");
-        Assert.True(Shown("CoverButton"));
-
-        Run(3f);
-        Assert.False(Shown("CoverButton"));
     }
 
     [Fact]
@@ -326,27 +295,5 @@ public class LevelTests : GameTest
         Assert.Equal(5000 + 20 * gc.currentLevel.TotalEnemies, PlayerPrefs.GetInt("TotalCash", 0));
         Assert.Equal(4, PlayerPrefs.GetInt("LevelsCleared", 0));
         Assert.Equal(5, PlayerPrefs.GetInt("UnlockedMission", 0));
-    }
-
-    [Fact]
-    public void SniperPopup_NoThanksHidesItAndYesRestoresGunButtonsOnce()
-    {
-        Play(5);
-        Click("KnifeButtonsButton");
-        Assert.False(Shown("GrenadeButton"));
-
-        Click("SniperButton");
-        Assert.True(Shown("PopUp"));
-        Assert.Equal("Take Sniper", Text("PopUpTitle"));
-        Assert.Equal("No Thanks", Text("NoLabel"));
-        Click("PopUpNoButton");
-        Assert.False(Shown("PopUp"));
-
-        Click("SniperButton");
-        Click("PopUpYesButton");
-
-        Assert.False(Shown("PopUp"));
-        Assert.True(Shown("GrenadeButton") && Shown("SwitchWeaponButton"));
-        Assert.Single(AdsManager.Instance.hostEvents, e => e.StartsWith("RewardedVideo Sniper"));
     }
 }

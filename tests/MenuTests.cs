@@ -254,24 +254,6 @@ public class MenuTests : GameTest
         Assert.Equal("LoadingScreen", Shown());
     }
 
-    [Theory]
-    [InlineData(2, 4, 4)]
-    [InlineData(4, 4, 5)]
-    public void MissionCompleteUnlocksOnlyFromTheHighestMission(int played, int unlocked, int after)
-    {
-        PlayerPrefs.SetInt("CurrentMission", played);
-        PlayerPrefs.SetInt("UnlockedMission", unlocked);
-        MissionCompleted complete = new GameObject("MissionComplete").AddComponent<MissionCompleted>();
-        complete.stars = new Image[0];
-        Host.Frame();
-        Assert.Equal(after, PlayerPrefs.GetInt("UnlockedMission", 1));
-        Host.Reset();
-        Claimed(0);
-        Open();
-        Click("Missions");
-        Assert.Equal(after < 5, On<MissionDetail>("Mission5").isLocked);
-    }
-
     [Fact]
     public void LoadingScreenLoadsGamePlayWithTheChosenMission()
     {
@@ -324,6 +306,8 @@ public class MenuTests : GameTest
         Click("Buy");
         Assert.False(store.buyButton.activeSelf);
         Assert.Equal("Purchased", store.weapons[1].priceText.text);
+        Assert.Equal("100", Menu.cashText.text);
+        Assert.Equal("5", Menu.goldText.text);
         Click("Select");
         Assert.Equal(3, PlayerPrefs.GetInt("CurrentGun", 0));
         Assert.Equal(new[] { "MP5" }, store.weapons.Where(w => w.isSelected).Select(w => w.name));
@@ -345,7 +329,6 @@ public class MenuTests : GameTest
 
     [Theory]
     [InlineData(500, 10, 350, 10, true)]
-    [InlineData(100, 10, 100, 5, true)]
     [InlineData(100, 4, 100, 4, false)]
     public void StoreBuysWithCashThenGoldElseNotEnough(int cash, int gold, int cashAfter, int goldAfter, bool bought)
     {

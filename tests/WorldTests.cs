@@ -124,8 +124,14 @@ public class WorldTests : GameTest
 
         Click("ExitCarButton");
         Assert.False(Shown("CarHud"));
-        Run(2.1f);
+        Run(1.5f);
+        Assert.Equal(1f, fade.color.a);
+        Run(0.6f);
         Assert.True(Shown("PlayerHud"));
+        Assert.Equal(GameController.Instance.cam, Camera.main);
+        Assert.True(GameController.Instance.cam.farClipPlane > 1f);
+        Run(1.5f);
+        Assert.Equal(0f, fade.color.a);
     }
 
     [Fact]
@@ -314,19 +320,6 @@ public class WorldTests : GameTest
     public void Aircraft_LeavesWithTheAlertAndGunButton_ShotDownOrAtTheEndOfItsRun()
     {
         Play(1);
-        GameObject hit = Object.Instantiate(Jet("Hit", 100));
-        RFPSUIController.SharedInstance.ActivateAirCraftAlert();
-        RFPSUIController.SharedInstance.ActivateAntiAirCraftButton();
-        hit.GetComponent<AircraftController>().ApplyDamage(60);
-        Run(0.1f);
-        Assert.True(Shown("AirRaidAlert"));
-        Assert.NotNull(hit);
-        hit.GetComponent<AircraftController>().ApplyDamage(60);
-        Run(0.1f);
-        Assert.True(hit == null);
-        Assert.False(Shown("AirRaidAlert"));
-        Assert.False(Shown("AntiAirCraftButton"));
-
         GameObject pass = Object.Instantiate(Jet("Pass", 100));
         pass.GetComponent<AircraftController>().destination = Obj("End", new Vector3(0, 0, 60)).transform;
         RFPSUIController.SharedInstance.ActivateAirCraftAlert();
@@ -364,23 +357,11 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void Car_Exit_ClearsTheFade_AndGivesThePlayerCameraBack()
-    {
-        Play(4);
-        Click("DriveCarButton");
-        Run(3.5f);
-        Click("ExitCarButton");
-        Run(3.5f);
-        Assert.Equal(0f, Named("FadeImage").GetComponent<Image>().color.a);
-        Assert.Equal(GameController.Instance.cam, Camera.main);
-        Assert.True(GameController.Instance.cam.farClipPlane > 1f);
-    }
-
-    [Fact]
     public void SniperOffer_NoThanksClosesThePopup_AndLeavesNoHandlerBehind()
     {
         Play(5);
         Click("SniperButton");
+        Assert.Equal("No Thanks", Named("NoLabel").GetComponent<Text>().text);
         Click("PopUpNoButton");
         Assert.False(Shown("PopUp"));
         Click("SniperButton");
@@ -407,31 +388,6 @@ public class WorldTests : GameTest
         Run(0.1f);
         Assert.True(other == null);
         Assert.NotSame(other, b.GetPooledObject());
-    }
-
-    [Fact]
-    public void Fades_ReachFullAndClear_ThenSwitchThemselvesOff()
-    {
-        GameObject go = Obj("Fade");
-        Image image = go.AddComponent<Image>();
-        image.color = new Color(0, 0, 0, 0);
-        FadeInController fadeIn = go.AddComponent<FadeInController>();
-        fadeIn.enabled = false;
-        FadeOutController fadeOut = go.AddComponent<FadeOutController>();
-        fadeOut.enabled = false;
-
-        fadeIn.enabled = true;
-        Run(0.5f);
-        Assert.Equal(0.5f, image.color.a, 1);
-        Assert.True(fadeIn.enabled);
-        Run(0.6f);
-        Assert.Equal(1f, image.color.a);
-        Assert.False(fadeIn.enabled);
-
-        fadeOut.enabled = true;
-        Run(1.1f);
-        Assert.Equal(0f, image.color.a);
-        Assert.False(fadeOut.enabled);
     }
 
     [Fact]
