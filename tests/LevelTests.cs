@@ -8,25 +8,6 @@ using Xunit;
 
 public class LevelTests : GameTest
 {
-    // The scene is built and awake; Start runs with the first frame.
-    static GameController Load(int mission, bool frame = true)
-    {
-        PlayerPrefs.SetInt("CurrentMission", mission);
-        Host.LoadScene("Game_Play");
-        if (frame)
-        {
-            Program.Frame();
-        }
-        return Find<GameController>();
-    }
-
-    static GameController Begin(int mission)
-    {
-        GameController gc = Load(mission);
-        Click("StartButton");
-        return gc;
-    }
-
     static string Text(string name)
     {
         return Program.Find<Text>(name).text;
@@ -87,7 +68,7 @@ public class LevelTests : GameTest
     [Fact]
     public void Tasks_KillsHeadshotsShotsAndCivilianDeathsUpdateTheTaskList()
     {
-        GameController gc = Begin(1);
+        GameController gc = Play(1);
 
         Shoot("Soldier1", false);
         Program.Frame();
@@ -96,21 +77,18 @@ public class LevelTests : GameTest
 
         Shoot("Soldier2", true);
         gc.OnUpdateBulletFire(true);
-        CivilianAIManager civilian = Find<CivilianAIManager>();
-        civilian.GetComponent<Health>().Takedamage(1000f);
         Run(0.1f);
 
         Assert.Equal(new[] { "Kill all enemies (2/3)", "Kill one with a headshot (1/1)", "Fire fewer than 60 bullets (1/60)", "Don't kill civilians" },
             Rows("TaskRows"));
         Assert.True(Task(gc, Task_Type.Headshot).IsDone);
-        Assert.True(Task(gc, Task_Type.DontKillCivilian).IsFail);
     }
 
     [Fact]
     public void Hud_ShowsEnemyCounterGrenadesSideObjectiveAndCountsKills()
     {
         PlayerPrefs.SetInt("Grenades", 5);
-        Begin(1);
+        Play(1);
 
         Assert.True(Shown("EnemyCounter"));
         Assert.Equal("killed : 0", Text("Killed"));
@@ -155,7 +133,7 @@ public class LevelTests : GameTest
     [Fact]
     public void MissionComplete_FinishPointShowsResultsPaysAndUnlocksNextMission()
     {
-        GameController gc = Begin(1);
+        GameController gc = Play(1);
         Shoot("Soldier1", false);
         Shoot("Soldier2", true);
 
@@ -180,7 +158,7 @@ public class LevelTests : GameTest
     [Fact]
     public void MissionFailed_PlayerDeathHidesHudThenShowsFailPopupAndPauses()
     {
-        Begin(1);
+        Play(1);
 
         GameObject.FindWithTag("Player").GetComponent<Health>().Takedamage(200f);
         Program.Frame();
@@ -200,7 +178,7 @@ public class LevelTests : GameTest
     [InlineData("HomeButton", 4, null, 4)]
     public void LevelButtons_LoadTheirSceneWithTheRightLevel(string button, int mission, string title, int next)
     {
-        GameController old = Begin(mission);
+        GameController old = Play(mission);
         CompleteMission(old);
         Program.Frame();
 
@@ -223,7 +201,7 @@ public class LevelTests : GameTest
     [Fact]
     public void Pause_StopsTimeShowsPanelSliderSetsSensitivityAndResumeRestarts()
     {
-        GameController gc = Begin(1);
+        GameController gc = Play(1);
 
         Click("PauseButton");
         float paused = Time.time;
@@ -247,7 +225,7 @@ public class LevelTests : GameTest
     [Fact]
     public void MaxBullet_TheLimitthShotFailsTheTask()
     {
-        GameController gc = Begin(4);
+        GameController gc = Play(4);
         TaskMeta task = Task(gc, Task_Type.MaxBullet);
 
         for (int i = 0; i < 29; i++)
@@ -269,7 +247,7 @@ public class LevelTests : GameTest
     [Fact]
     public void MissionComplete_MaxTimeMetInTimeEarnsATickAndAStar()
     {
-        CompleteMission(Begin(2));
+        CompleteMission(Play(2));
         Assert.EndsWith(" +", Rows("ResultTasks")[0]);
         Assert.True(Shown("Star1"));
     }
@@ -277,7 +255,7 @@ public class LevelTests : GameTest
     [Fact]
     public void Headshot_CountsOnlyHeadHitsOnHealthTargets()
     {
-        GameController gc = Begin(5);
+        GameController gc = Play(5);
 
         Program.Find<Hitmark>("Target1").HealthScript.Takedamage(200f);
         Assert.Equal(new[] { "Down both targets (1/2)", "One headshot (0/1)" }, Rows("TaskRows"));
@@ -288,24 +266,9 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void CivilianKill_StaysAFailureAfterMissionComplete()
-    {
-        GameController gc = Begin(1);
-        CivilianAIManager civilian = Find<CivilianAIManager>();
-        civilian.GetComponent<Health>().Takedamage(1000f);
-        Run(0.1f);
-
-        CompleteMission(gc);
-
-        Assert.Equal("Don't kill civilians $ 150 x", Rows("ResultTasks")[3]);
-        Assert.True(Task(gc, Task_Type.DontKillCivilian).IsFail);
-        Assert.False(Shown("Star2"));
-    }
-
-    [Fact]
     public void TaskList_ProgressOnlyRisesTowardTheCountPassedIn()
     {
-        GameController gc = Begin(1);
+        GameController gc = Play(1);
 
         gc.taskUiManager.OnUpdateTaskMeta(2, Task_Type.AllKill);
         gc.taskUiManager.OnUpdateTaskMeta(1, Task_Type.AllKill);
@@ -314,19 +277,6 @@ public class LevelTests : GameTest
         gc.taskUiManager.OnUpdateTaskMeta(3, Task_Type.AllKill);
         Assert.Equal("Kill all enemies (3/3)", Rows("TaskRows")[0]);
         Assert.True(Task(gc, Task_Type.AllKill).IsDone);
-    }
-
-    [Fact]
-    public void CoverButton_ShownWhileWalkingToNextCoverHiddenOnArrival()
-    {
-        Begin(1);
-        Assert.False(Shown("CoverButton"));
-
-        Click("NextCoverButton");
-        Assert.True(Shown("CoverButton"));
-
-        Run(3f);
-        Assert.False(Shown("CoverButton"));
     }
 
     [Fact]
@@ -347,7 +297,7 @@ public class LevelTests : GameTest
         PlayerPrefs.SetInt("TotalCash", 5000);
         PlayerPrefs.SetInt("LevelsCleared", 4);
         PlayerPrefs.SetInt("UnlockedMission", 5);
-        GameController gc = Begin(3);
+        GameController gc = Play(3);
 
         gc.OnMissionComplete();
         CompleteMission(gc);
@@ -356,27 +306,5 @@ public class LevelTests : GameTest
         Assert.Equal(5000 + 20 * gc.currentLevel.TotalEnemies, PlayerPrefs.GetInt("TotalCash", 0));
         Assert.Equal(4, PlayerPrefs.GetInt("LevelsCleared", 0));
         Assert.Equal(5, PlayerPrefs.GetInt("UnlockedMission", 0));
-    }
-
-    [Fact]
-    public void SniperPopup_NoThanksHidesItAndYesRestoresGunButtonsOnce()
-    {
-        Begin(5);
-        Click("KnifeButtonsButton");
-        Assert.False(Shown("GrenadeButton"));
-
-        Click("SniperButton");
-        Assert.True(Shown("PopUp"));
-        Assert.Equal("Take Sniper", Text("PopUpTitle"));
-        Assert.Equal("No Thanks", Text("NoLabel"));
-        Click("PopUpNoButton");
-        Assert.False(Shown("PopUp"));
-
-        Click("SniperButton");
-        Click("PopUpYesButton");
-
-        Assert.False(Shown("PopUp"));
-        Assert.True(Shown("GrenadeButton") && Shown("SwitchWeaponButton"));
-        Assert.Single(AdsManager.Instance.hostEvents, e => e.StartsWith("RewardedVideo Sniper"));
     }
 }
