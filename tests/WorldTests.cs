@@ -319,12 +319,13 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void Aircraft_LeavesWithTheAlertAndGunButton_ShotDownOrAtTheEndOfItsRun()
+    public void Aircraft_TheAlertGoesWithTheLastOne_ShotDownOrAtTheEndOfItsRun()
     {
         Play(1);
         GameObject pass = Object.Instantiate(Jet("Pass", 100));
         pass.GetComponent<AircraftController>().destination = Obj("End", new Vector3(0, 0, 60)).transform;
         RFPSUIController.SharedInstance.ActivateAirCraftAlert();
+        Object.Instantiate(Jet("Hit", 100)).GetComponent<AircraftController>().ApplyDamage(100);
         Run(1.5f);
         Assert.Equal(45f, pass.transform.position.z, 0);
         Assert.True(Shown("AirRaidAlert"));
