@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.EventSystems;
@@ -212,6 +213,20 @@ static class Program
                 string name = (parent != null ? parent.name + "/" : "") + t.gameObject.name;
                 Console.WriteLine("  " + name + ": " + t.text.Replace("\n", " | "));
             }
+        }
+        // The results' marks: each shown tick, cross and star.
+        var marks = new List<string>();
+        foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
+        {
+            if (Regex.IsMatch(t.name, "^(Tick|Cross|Star[0-9])$"))
+            {
+                marks.Add(t.name);
+            }
+        }
+        if (marks.Count > 0)
+        {
+            marks.Sort();
+            Console.WriteLine("  marks: " + string.Join(" ", marks));
         }
         string state = "scene " + Scene
             + ", cash " + PlayerPrefs.GetInt("TotalCash", 100) + ", gold " + PlayerPrefs.GetInt("TotalGold", 10)
