@@ -230,8 +230,8 @@ static class Program
     }
 
     // The animation assets' part, before each frame (dt: the frame's unscaled time): FireFree follows
-    // Fire; characters whose scripts do not move them (no OnAnimatorMove, no moving agent) move by SPD
-    // and turn by DIR, or climb by SPD on a ladder; and the clips' events are called.
+    // Fire; characters whose scripts do not move them (no OnAnimatorMove, no moving agent) move forward by
+    // SPD and sideways by DIR, or climb by SPD on a ladder; and the clips' events are called.
     public static void AnimationAssets(float dt)
     {
         float scaled = dt * Time.timeScale;
@@ -256,17 +256,13 @@ static class Program
                 anim.SetFloat("ParkourState", 0f);
             }
             float speed = anim.GetFloat("SPD");
-            float turn = anim.GetFloat("DIR");
-            if ((speed == 0f && turn == 0f) || MovedByScript(anim.gameObject))
+            float side = anim.GetFloat("DIR");
+            if ((speed == 0f && side == 0f) || MovedByScript(anim.gameObject))
             {
                 continue;
             }
             Transform t = anim.transform;
-            if (!climbing)
-            {
-                t.Rotate(new Vector3(0f, turn * 90f * scaled, 0f));
-            }
-            Vector3 move = climbing ? new Vector3(0f, speed * scaled, 0f) : t.forward * (speed * 2f * scaled);
+            Vector3 move = climbing ? new Vector3(0f, speed * scaled, 0f) : (t.forward * speed + t.right * side) * (2f * scaled);
             CharacterController cc = anim.GetComponent<CharacterController>();
             if (cc != null && cc.enabled)
             {

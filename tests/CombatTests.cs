@@ -61,6 +61,11 @@ public class CombatTests : GameTest
     {
         GameObject p = Level(5);
         Animator anim = p.GetComponent<Animator>();
+        CrossPlatformInputManager.SetAxis("Horizontal", 0.5f);
+        Run(0.5f);
+        CrossPlatformInputManager.SetAxis("Horizontal", 0f);
+        Assert.InRange(p.transform.position.x, 0.9f, 1.3f);     // moved sideways from x 0.7, not forward
+        Assert.Equal(0f, p.transform.position.z, 2);
         CrossPlatformInputManager.SetAxis("Vertical", 0.5f);
         Run(1f);
         Assert.InRange(anim.GetFloat("SPD"), 0.45f, 0.5f);
