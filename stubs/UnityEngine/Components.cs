@@ -158,6 +158,28 @@ namespace UnityEngine
         // Host: the state name GetCurrentAnimatorStateInfo(layer).IsName compares with (all layers).
         public string hostState = "";
 
+        // Host: the current state's normalized time (0 at its start, 1 at its end), as the host plays it.
+        // As it runs through a queued MatchTarget's window, the body (its transform) moves on toward the
+        // match position, by the weights of the mask, and reaches it at the window's end.
+        public float hostNormalizedTime
+        {
+            get => normalizedTime;
+            set
+            {
+                if (matching)
+                {
+                    float from = Math.Max(normalizedTime, matchStart), to = Math.Min(value, matchEnd);
+                    if (to > from)
+                    {
+                        Vector3 position = transform.position;
+                        transform.position = position + Vector3.Scale(matchTarget - position, matchWeights) * ((to - from) / (matchEnd - from));
+                    }
+                    matching = value < matchEnd;
+                }
+                normalizedTime = value;
+            }
+        }
+
         // Runtime parameter values: a clone starts without them, made on first use.
         [NonSerialized] Dictionary<string, float> floatStore;
         [NonSerialized] Dictionary<string, int> intStore;
@@ -165,6 +187,9 @@ namespace UnityEngine
         [NonSerialized] HashSet<string> triggerStore;
         [NonSerialized] Dictionary<int, float> layerWeightStore;
         [NonSerialized] Quaternion? body;
+        [NonSerialized] float normalizedTime, matchStart, matchEnd;
+        [NonSerialized] bool matching;
+        [NonSerialized] Vector3 matchTarget, matchWeights;
 
         Dictionary<string, float> floats => floatStore ??= new Dictionary<string, float>();
         Dictionary<string, int> ints => intStore ??= new Dictionary<string, int>();
@@ -257,6 +282,16 @@ namespace UnityEngine
         public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart,
             MatchTargetWeightMask weightMask, float startNormalizedTime, float targetNormalizedTime)
         {
+            // As in Unity: one match at a time (a call while one is queued is discarded), none once the state
+            // is past the target time. The body part is taken as the transform's position.
+            if (!matching && normalizedTime < targetNormalizedTime)
+            {
+                matching = true;
+                matchTarget = matchPosition;
+                matchWeights = weightMask.position;
+                matchStart = startNormalizedTime;
+                matchEnd = targetNormalizedTime;
+            }
         }
     }
 
@@ -274,7 +309,7 @@ namespace UnityEngine
 
     public struct MatchTargetWeightMask
     {
-        readonly Vector3 position;
+        internal readonly Vector3 position;
         readonly float rotation;
 
         public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight)
