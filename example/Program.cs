@@ -230,8 +230,9 @@ static class Program
     }
 
     // The animation assets' part, before each frame (dt: the frame's unscaled time): FireFree follows
-    // Fire; characters whose scripts do not move them (no OnAnimatorMove, no moving agent) move forward by
-    // SPD and sideways by DIR, or climb by SPD on a ladder; and the clips' events are called.
+    // Fire; the vault, climb and slide-into-cover clips play; characters whose scripts do not move them
+    // (no OnAnimatorMove, no moving agent) move forward by SPD and sideways by DIR, or climb by SPD on a
+    // ladder, or by a playing clip's root motion; and the clips' events are called.
     public static void AnimationAssets(float dt)
     {
         float scaled = dt * Time.timeScale;
@@ -257,12 +258,14 @@ static class Program
             }
             float speed = anim.GetFloat("SPD");
             float side = anim.GetFloat("DIR");
-            if ((speed == 0f && side == 0f) || MovedByScript(anim.gameObject))
+            bool playing = PlayClip(anim, scaled, out float root);
+            if ((speed == 0f && side == 0f && !playing) || MovedByScript(anim.gameObject))
             {
                 continue;
             }
             Transform t = anim.transform;
-            Vector3 move = climbing ? new Vector3(0f, speed * scaled, 0f) : (t.forward * speed + t.right * side) * (2f * scaled);
+            Vector3 move = playing ? t.forward * (root * scaled)
+                : climbing ? new Vector3(0f, speed * scaled, 0f) : (t.forward * speed + t.right * side) * (2f * scaled);
             CharacterController cc = anim.GetComponent<CharacterController>();
             if (cc != null && cc.enabled)
             {
@@ -299,6 +302,42 @@ static class Program
                 clips.Remove(key);
             }
         }
+    }
+
+    // The clips played from a parameter (1 s each) and their root motion forward, in m/s: a vault carries
+    // the body on over the wall, a climb onto its top; a slide into cover has only its match.
+    static readonly Dictionary<string, float> rootMotion = new Dictionary<string, float>
+    {
+        ["Vault1"] = 1.5f, ["Climb"] = 0.3f, ["SlideRHS"] = 0f, ["SlideLHS"] = 0f,
+    };
+
+    // The animator controller's part for those clips: the Vault or Climb bool starts a vault or climb
+    // (ParkourState is up while it plays), the StartCover trigger a slide into cover on the RHS side or
+    // the other. The clip is the current state while its normalized time runs from 0 to 1 (a MatchTarget
+    // acts on it); meanwhile the body moves by its root motion only. False when none plays.
+    static bool PlayClip(Animator anim, float dt, out float root)
+    {
+        if (rootMotion.ContainsKey(anim.hostState))
+        {
+            anim.hostNormalizedTime = Math.Min(1f, anim.hostNormalizedTime + dt);
+            if (anim.hostNormalizedTime >= 1f)
+            {
+                anim.hostState = "";
+                anim.SetFloat("ParkourState", 0f);
+            }
+        }
+        else if (anim.GetBool("Vault") || anim.GetBool("Climb"))
+        {
+            anim.hostState = anim.GetBool("Vault") ? "Vault1" : "Climb";
+            anim.hostNormalizedTime = 0f;
+            anim.SetFloat("ParkourState", 1f);
+        }
+        else if (anim.HostConsumeTrigger("StartCover"))
+        {
+            anim.hostState = anim.GetBool("RHS") ? "SlideRHS" : "SlideLHS";
+            anim.hostNormalizedTime = 0f;
+        }
+        return rootMotion.TryGetValue(anim.hostState, out root);
     }
 
     // Per-object state of the clips: a soldier's time since its last shot, a civilian's death sent, a

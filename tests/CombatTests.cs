@@ -117,9 +117,9 @@ public class CombatTests : GameTest
         Run(2.5f);
         CoverSystemControl cover = p.GetComponent<CoverSystemControl>();
         Assert.True(cover.Cover);
-        Assert.True(Vector3.Distance(p.transform.position, c1.targetPoint.position) < 0.3f);
+        // From its spot (z 5.1) the slide into cover takes the player to the cover's face (z 5.8).
+        Assert.Equal(5.8f, p.transform.position.z, 2);
         Assert.True(p.GetComponent<Animator>().GetBool("InCover"));
-        Assert.True(p.GetComponent<Animator>().HostConsumeTrigger("StartCover"));
         Assert.True(Get<CoverInfo>("Cover2").isTakeCover);
         Assert.True(Shown("NextCoverButton"));
 
@@ -145,6 +145,11 @@ public class CombatTests : GameTest
         CrossPlatformInputManager.SetButtonUp("Climb");
         Assert.True(vaulted);
         Assert.False(anim.GetBool("Climb"));
+        Run(0.3f);
+        Assert.True(p.transform.position.y > 0.8f);     // up over the wall (top 0.8, z 0.8 to 1.2)
+        Run(0.9f);
+        Assert.InRange(p.transform.position.z, 1.5f, 2.5f);     // down on its far side
+        Assert.Equal(0f, p.transform.position.y, 2);
 
         p.transform.position = new Vector3(-1.8f, 0, 0);
         Run(0.1f);
@@ -247,7 +252,7 @@ public class CombatTests : GameTest
         Assert.Equal(-20f, canvas.localPosition.y, 0);
         Assert.Equal(0.9f, canvas.localScale.x, 2);
 
-        p.transform.position = new Vector3(1.5f, 0, 5.1f);
+        p.transform.position = new Vector3(1.5f, 0, 5.5f);
         Run(1f);
         Assert.True(p.GetComponent<CoverSystemControl>().Cover);
         Assert.Equal(20f, canvas.localPosition.y, 0);
@@ -513,7 +518,7 @@ public class CombatTests : GameTest
         Assert.True(Shown("NextCoverButton"));
         Assert.True(c1.activeSelf);
 
-        foreach (Vector3 at in new[] { new Vector3(1.1f, 0, 5.1f), new Vector3(1.5f, 0, 4f), new Vector3(1.5f, 0, 5.1f) })
+        foreach (Vector3 at in new[] { new Vector3(1.1f, 0, 5.5f), new Vector3(1.5f, 0, 4f), new Vector3(1.5f, 0, 5.5f) })
         {
             p.transform.position = at;
             Run(0.3f);
@@ -537,6 +542,9 @@ public class CombatTests : GameTest
         CrossPlatformInputManager.SetButtonUp("Climb");
         Assert.True(anim.GetBool("Climb"));
         Assert.False(anim.GetBool("Vault"));
+        Run(1.2f);
+        Assert.InRange(p.transform.position.x, 4.5f, 4.9f);     // on top of the wall
+        Assert.Equal(2.5f, p.transform.position.y, 2);
         p.transform.position = new Vector3(-3f, 0.1f, -4.5f);
         Run(0.1f);
         Assert.True(anim.GetBool("Slide"));
@@ -569,5 +577,7 @@ public class CombatTests : GameTest
         Click("CoverButton");
         Run(0.1f);
         Assert.True(p.GetComponent<CoverSystemControl>().Cover);
+        Run(1f);
+        Assert.Equal(5.8f, p.transform.position.z, 2);     // slid to the cover's face
     }
 }
