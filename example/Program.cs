@@ -219,7 +219,9 @@ static class Program
         GameObject player = GameObject.FindWithTag("Player");
         if (player != null && player.GetComponent<Health>() != null)
         {
-            state += ", health " + player.GetComponent<Health>().health;
+            Vector3 at = player.transform.position;
+            state += ", health " + player.GetComponent<Health>().health
+                + string.Format(CultureInfo.InvariantCulture, ", at ({0:0.00}, {1:0.00}, {2:0.00})", at.x, at.y, at.z);
         }
         GameController game = Object.FindObjectOfType<GameController>();
         if (game != null && game.currentLevel != null)
