@@ -114,6 +114,13 @@ public class CombatTests : GameTest
         Run(0.2f);
         Assert.False(cover.Cover);
         Assert.True(p.GetComponent<Animator>().HostConsumeTrigger("ExitCover"));
+
+        // On to Cover2, a Parkour obstacle 2 high: the climb button climbs onto it.
+        CrossPlatformInputManager.SetAxis("Vertical", 0f);
+        Click("NextCoverButton");
+        Run(6f);
+        Press("Climb", 1.5f);
+        Assert.Equal(2f, p.transform.position.y, 1);
     }
 
     // Job 19: parkour and ladder.
