@@ -231,6 +231,11 @@ static class Program
         string state = "scene " + Scene
             + ", cash " + PlayerPrefs.GetInt("TotalCash", 100) + ", gold " + PlayerPrefs.GetInt("TotalGold", 10)
             + ", level " + Globals.currentLevelNumber;
+        if (SoundController.Instance != null)
+        {
+            state += string.Format(CultureInfo.InvariantCulture, ", sound {0:0.00}, music {1:0.00}",
+                SoundController.Instance.soundVolume, SoundController.Instance.musicSource.volume);
+        }
         GameObject player = GameObject.FindWithTag("Player");
         if (player != null && player.GetComponent<Health>() != null)
         {
