@@ -30,7 +30,7 @@ public class MenuPlayer : MonoBehaviour
     {
 		gunIndex = index;
         // Restarting ensures only the latest request shows its gun after the equip delay.
-        StopCoroutine(ActiveGun());
+        StopAllCoroutines();
         StartCoroutine(ActiveGun());
 
     }

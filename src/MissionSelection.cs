@@ -65,7 +65,7 @@ public class MissionSelection : MonoBehaviour
     }
     void PlayPopUpAnimation()
     {
-        StopCoroutine(_PlayPopUpAnimation());
+        StopAllCoroutines();
         StartCoroutine(_PlayPopUpAnimation());
     }
     /// <summary>
@@ -79,7 +79,7 @@ public class MissionSelection : MonoBehaviour
         missionPopUp.PopUp.transform.position = Vector3.Lerp(missionPopUp.startPosition, missionPopUp.endPosition, lerpTime);
         missionPopUp.PopUp.transform.localScale = Vector3.Lerp(missionPopUp.startScale, Vector3.one, lerpTime);
         yield return null;
-        if (!missionPopUp.PopUp.transform.position.Equals(missionPopUp.endPosition))
+        if (missionPopUp.PopUp.transform.position != missionPopUp.endPosition)
         {
 
             StopCoroutine("_PlayPopUpAnimation");

@@ -95,7 +95,8 @@ namespace Generic
                     i -= Time.deltaTime / fadeSpeed;
             }
 
-            // perform some house keeping
+            // perform some house keeping: the last step can leave a faint alpha, so hide the overlay
+            fadeImage.gameObject.SetActive(false);
             StopCoroutine(ScreenFade());
         }
 

@@ -75,6 +75,7 @@ namespace SelnoRel
             menuPlayer.ActiveGun(currentIndex+2);
             SetBuyAndSelectButton();
             isNextLerp = true;
+            isPrevLerp = false;
             tempSpeed = 0 ;
         }
         public void OnPrevButtonClick()
@@ -91,6 +92,7 @@ namespace SelnoRel
 			weapons[currentIndex].Show();
 			menuPlayer.ActiveGun(currentIndex + 2);
 			isPrevLerp = true;
+			isNextLerp = false;
 			SetBuyAndSelectButton();
             tempSpeed = 0 ;
 
