@@ -109,11 +109,11 @@ namespace SelnoRel
             weapons[previousIndex].transform.localPosition = Vector3.Lerp(mainPos.localPosition, endPos.localPosition, tempSpeed);
           
 
-            // Ends only when both cards reach their targets exactly, which Lerp gives once
-            // tempSpeed reaches 1.
-            if (weapons[currentIndex].transform.localPosition.Equals(mainPos.localPosition))
+            // Ends when both cards reach their targets (Unity's == allows for rounding), which Lerp
+            // gives once tempSpeed reaches 1.
+            if (weapons[currentIndex].transform.localPosition == mainPos.localPosition)
             {
-                if (weapons[previousIndex].transform.localPosition.Equals(endPos.localPosition))
+                if (weapons[previousIndex].transform.localPosition == endPos.localPosition)
                 {
                     isNextLerp = false;
                     tempSpeed = 0;
@@ -128,9 +128,9 @@ namespace SelnoRel
             // constant speed.
             weapons[previousIndex].transform.localPosition = Vector3.Lerp(weapons[previousIndex].transform.localPosition, startPos.localPosition, tempSpeed);
 
-            if (weapons[currentIndex].transform.localPosition.Equals(mainPos.localPosition))
+            if (weapons[currentIndex].transform.localPosition == mainPos.localPosition)
             {
-                if (weapons[previousIndex].transform.localPosition.Equals(startPos.localPosition))
+                if (weapons[previousIndex].transform.localPosition == startPos.localPosition)
                 {
                     isPrevLerp = false;
                     tempSpeed = 0;
