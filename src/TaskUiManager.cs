@@ -56,7 +56,12 @@ public class TaskUiManager : MonoBehaviour
         foreach (TaskMeta item in AllTasks)
         {
             // Always takes child 0. This relies on the return moving the row out from under
-            // contentPanel, and on there being at least one row for each task.
+            // contentPanel. There is no row to take before the first add, or after OnDisable
+            // returned them.
+            if (contentPanel.childCount == 0)
+            {
+                break;
+            }
             GameObject pool = contentPanel.GetChild(0).gameObject;
             objectPooling.ReturnPooledObject(pool);
         }

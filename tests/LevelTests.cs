@@ -280,6 +280,19 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void TaskList_HiddenTakesAShot_AndShownAgainListsEachTaskOnce()
+    {
+        GameController gc = Play(1);
+
+        gc.hud.SetActive(false);
+        gc.OnUpdateBulletFire(true);
+        gc.hud.SetActive(true);
+
+        Assert.Equal(new[] { "Kill all enemies (0/3)", "Kill one with a headshot (0/1)", "Fire fewer than 60 bullets (1/60)", "Don't kill civilians" },
+            Rows("TaskRows"));
+    }
+
+    [Fact]
     public void LimitedTimeLevel_HandsItsTotalTimeToTheHudCountdown()
     {
         GameController gc = Load(3, false);

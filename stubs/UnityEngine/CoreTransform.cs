@@ -120,6 +120,8 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
+        public int childCount => children.Count;
+
         // Moves this transform under `parent` without changing its local pose.
         internal void Link(Transform newParent)
         {
