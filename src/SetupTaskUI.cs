@@ -101,7 +101,12 @@ public class SetupTaskUI : MonoBehaviour
     {
         this.GetComponent<LayoutElement>().minWidth = 600;
         ShowMessage(msg);
-        if (taskMeta.Type == Task_Type.DontKillCivilian)
+        // A failed task shows no reward.
+        if (taskMeta.IsFail)
+        {
+            this.rewardLbl.text = "$ 0";
+        }
+        else if (taskMeta.Type == Task_Type.DontKillCivilian)
         {
             this.rewardLbl.text = "$ " + taskMeta.XP;
         }

@@ -241,7 +241,7 @@ public class LevelTests : GameTest
         Assert.Equal("Fire fewer than 30 bullets (30/30)", Rows("TaskRows")[1]);
         Assert.True(task.IsDone && task.IsFail);
         CompleteMission(gc);
-        Assert.EndsWith(" x", Rows("ResultTasks")[1]);
+        Assert.Equal("Fire fewer than 30 bullets (30/30) $ 0 x", Rows("ResultTasks")[1]);
     }
 
     [Fact]
