@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// One task row in the checklist. Rows come from the object pool and are set up again on each
-/// reuse. Any tick or cross icon enabled earlier is not turned off here.
+/// reuse. Any tick or cross icon enabled earlier is turned off first.
 /// </summary>
 public class SetupTaskUI : MonoBehaviour
 {
@@ -67,6 +67,8 @@ public class SetupTaskUI : MonoBehaviour
         }
 
 
+        tickIcon.gameObject.SetActive(false);
+        crossIcon.gameObject.SetActive(false);
         if (type == TaskUIType.GameOver && taskMeta.IsDone == true)
         {
             if (taskMeta.IsFail == true)
