@@ -454,7 +454,8 @@ public class GameController : MonoBehaviour
         // Time.timeScale persists across scene loads, so it is reset here to keep the reloaded
         // scene from staying paused.
         Time.timeScale = 1;
-        SoundController.Instance.PlaySound(SoundController.SoundType.Click);
+        if (SoundController.Instance)
+            SoundController.Instance.PlaySound(SoundController.SoundType.Click);
         if (SoundController.Instance)
             SoundController.Instance.StopMusic(SoundController.SoundType.Siren);
 
@@ -468,7 +469,8 @@ public class GameController : MonoBehaviour
     {
         loadingScreen.SetActive(true);
         Time.timeScale = 1f;
-        SoundController.Instance.PlaySound(SoundController.SoundType.Click);
+        if (SoundController.Instance)
+            SoundController.Instance.PlaySound(SoundController.SoundType.Click);
 
         if (SoundController.Instance)
             SoundController.Instance.StopMusic(SoundController.SoundType.Siren);
@@ -483,7 +485,8 @@ public class GameController : MonoBehaviour
     {
         loadingScreen.SetActive(true);
 
-        SoundController.Instance.PlaySound(SoundController.SoundType.Click);
+        if (SoundController.Instance)
+            SoundController.Instance.PlaySound(SoundController.SoundType.Click);
 
         if (SoundController.Instance)
             SoundController.Instance.StopMusic(SoundController.SoundType.Siren);
