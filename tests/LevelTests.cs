@@ -241,7 +241,7 @@ public class LevelTests : GameTest
         Assert.Equal("Fire fewer than 30 bullets (30/30)", Rows("TaskRows")[1]);
         Assert.True(task.IsDone && task.IsFail);
         CompleteMission(gc);
-        Assert.EndsWith(" x", Rows("ResultTasks")[1]);
+        Assert.Equal("Fire fewer than 30 bullets (30/30) $ 0 x", Rows("ResultTasks")[1]);
     }
 
     [Fact]
@@ -277,6 +277,19 @@ public class LevelTests : GameTest
         gc.taskUiManager.OnUpdateTaskMeta(3, Task_Type.AllKill);
         Assert.Equal("Kill all enemies (3/3)", Rows("TaskRows")[0]);
         Assert.True(Task(gc, Task_Type.AllKill).IsDone);
+    }
+
+    [Fact]
+    public void TaskList_HiddenTakesAShot_AndShownAgainListsEachTaskOnce()
+    {
+        GameController gc = Play(1);
+
+        gc.hud.SetActive(false);
+        gc.OnUpdateBulletFire(true);
+        gc.hud.SetActive(true);
+
+        Assert.Equal(new[] { "Kill all enemies (0/3)", "Kill one with a headshot (0/1)", "Fire fewer than 60 bullets (1/60)", "Don't kill civilians" },
+            Rows("TaskRows"));
     }
 
     [Fact]
