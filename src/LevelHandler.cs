@@ -138,12 +138,12 @@ public class LevelHandler : MonoBehaviour
         }
         else
         {
-            // Without a controller it looks one up and starts a new run at once, so a scene with
-            // no AircraftCR retries the search every frame.
+            // Without a controller it waits 5 seconds, looks one up and starts a new run, so a scene
+            // with no AircraftCR retries the search every 5 seconds.
+            yield return new WaitForSeconds(5f);
             airCraftController = FindObjectOfType<AircraftCR>();
             StopCoroutine(AirRaid());
             StartCoroutine(AirRaid());
-            yield return new WaitForSeconds(5f);
         }
 
     }

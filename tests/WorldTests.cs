@@ -111,6 +111,26 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void AirRaid_WithoutAnAircraftControllerLooksForOneAgainEveryFiveSeconds()
+    {
+        Play(1);
+        LevelHandler lh = GameController.Instance.currentLevel;
+        lh.isAirCraftRaid = true;
+        lh.enabled = false;
+        lh.enabled = true;
+        Run(1);
+        AircraftCR air = Obj("Air").AddComponent<AircraftCR>();
+        air.aircraftPrefab = Jet("Jet", 100);
+        air.runStart = Obj("RunStart", new Vector3(0, 30, 300)).transform;
+        air.runEnd = Obj("RunEnd", new Vector3(0, 30, -300)).transform;
+        Run(3.9f);
+        Assert.Empty(All<AircraftController>());
+        Run(0.2f);
+        Assert.Single(All<AircraftController>());
+        Assert.True(Shown("AirRaidAlert"));
+    }
+
+    [Fact]
     public void Car_EnterAndExit_SwapTheHudsWithAFade_AndParkThePlayer()
     {
         Play(4);
