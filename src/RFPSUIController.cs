@@ -148,7 +148,7 @@ public class RFPSUIController : MonoBehaviour
             currentIndex = i;
             yield return new WaitForSeconds(delay);
 
-            // The second objective waits until the kill count exactly equals the reinforcement
+            // The second objective waits until the kill count reaches the reinforcement
             // threshold. Its text is then rebuilt from the seconds left, so a threshold of 3 with
             // 40 seconds left reads "You got 40 Seconds...".
             if (i == 1)
@@ -171,9 +171,9 @@ public class RFPSUIController : MonoBehaviour
     {
         if (GameController.Instance.currentLevel != null)
         {
-            // Equality, not >=, is tested here. If kills jump past the threshold, the wait in
-            // ObjectiveTextChange never ends.
-            if (GameController.Instance.currentLevel.killedEnemies == GameController.Instance.currentLevel.totalKilledEnemiesToReinforcement)
+            // >=, so kills that jump past the threshold between two polls still end the wait in
+            // ObjectiveTextChange.
+            if (GameController.Instance.currentLevel.killedEnemies >= GameController.Instance.currentLevel.totalKilledEnemiesToReinforcement)
             {
                 return true;
             }

@@ -106,6 +106,18 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void Hud_TheSecondSideObjectiveComesWhenKillsPassTheReinforcementCount()
+    {
+        Play(3);
+        Shoot("Wave1Soldier1", false);
+        Shoot("Wave1Soldier2", false);
+        Run(1.1f);
+        Shoot("Wave2Soldier1", false);
+        Run(10f);
+        Assert.EndsWith("Seconds to reach the enemy zone.", Text("SideObjective"));
+    }
+
+    [Fact]
     public void TimeLimit_CountsDownFromStartAndFailsWithTimeUp()
     {
         GameController gc = Load(2);
