@@ -89,6 +89,7 @@ public class RFPSUIController : MonoBehaviour
     [HideInInspector] public GameObject leftCoverButton, rightCoverButton;
 
     [SerializeField] private List<GameObject> hideOnThirstAlert;
+    private bool isThirstAlert, isHungerAlert;
     [SerializeField] private Button genericButton;
     private Image buttonImage;
 
@@ -492,11 +493,12 @@ public class RFPSUIController : MonoBehaviour
     #region Thirst Alert
     public void ThirstAlert(bool isAlert)
     {
+        isThirstAlert = isAlert;
         foreach (GameObject go in hideOnThirstAlert)
         {
             if (go)
             {
-                go.SetActive(!isAlert);
+                go.SetActive(!(isThirstAlert || isHungerAlert));
             }
         }
     }
@@ -504,16 +506,17 @@ public class RFPSUIController : MonoBehaviour
 
     #region Hunger Alert
     /// <summary>
-    /// This toggles the same hideOnThirstAlert list as ThirstAlert, so either alert clearing shows
-    /// those objects again, even while the other alert is still active.
+    /// This toggles the same hideOnThirstAlert list as ThirstAlert; those objects show again only
+    /// once neither alert is active.
     /// </summary>
     public void HungerAlert(bool isAlert)
     {
+        isHungerAlert = isAlert;
         foreach (GameObject go in hideOnThirstAlert)
         {
             if (go)
             {
-                go.SetActive(!isAlert);
+                go.SetActive(!(isThirstAlert || isHungerAlert));
             }
         }
     }
