@@ -89,6 +89,7 @@ public class RFPSUIController : MonoBehaviour
     [HideInInspector] public GameObject leftCoverButton, rightCoverButton;
 
     [SerializeField] private List<GameObject> hideOnThirstAlert;
+    private bool isThirstAlert, isHungerAlert;
     [SerializeField] private Button genericButton;
     private Image buttonImage;
 
@@ -148,7 +149,7 @@ public class RFPSUIController : MonoBehaviour
             currentIndex = i;
             yield return new WaitForSeconds(delay);
 
-            // The second objective waits until the kill count exactly equals the reinforcement
+            // The second objective waits until the kill count reaches the reinforcement
             // threshold. Its text is then rebuilt from the seconds left, so a threshold of 3 with
             // 40 seconds left reads "You got 40 Seconds...".
             if (i == 1)
@@ -171,9 +172,9 @@ public class RFPSUIController : MonoBehaviour
     {
         if (GameController.Instance.currentLevel != null)
         {
-            // Equality, not >=, is tested here. If kills jump past the threshold, the wait in
-            // ObjectiveTextChange never ends.
-            if (GameController.Instance.currentLevel.killedEnemies == GameController.Instance.currentLevel.totalKilledEnemiesToReinforcement)
+            // >=, so kills that jump past the threshold between two polls still end the wait in
+            // ObjectiveTextChange.
+            if (GameController.Instance.currentLevel.killedEnemies >= GameController.Instance.currentLevel.totalKilledEnemiesToReinforcement)
             {
                 return true;
             }
@@ -492,11 +493,12 @@ public class RFPSUIController : MonoBehaviour
     #region Thirst Alert
     public void ThirstAlert(bool isAlert)
     {
+        isThirstAlert = isAlert;
         foreach (GameObject go in hideOnThirstAlert)
         {
             if (go)
             {
-                go.SetActive(!isAlert);
+                go.SetActive(!(isThirstAlert || isHungerAlert));
             }
         }
     }
@@ -504,16 +506,17 @@ public class RFPSUIController : MonoBehaviour
 
     #region Hunger Alert
     /// <summary>
-    /// This toggles the same hideOnThirstAlert list as ThirstAlert, so either alert clearing shows
-    /// those objects again, even while the other alert is still active.
+    /// This toggles the same hideOnThirstAlert list as ThirstAlert; those objects show again only
+    /// once neither alert is active.
     /// </summary>
     public void HungerAlert(bool isAlert)
     {
+        isHungerAlert = isAlert;
         foreach (GameObject go in hideOnThirstAlert)
         {
             if (go)
             {
-                go.SetActive(!isAlert);
+                go.SetActive(!(isThirstAlert || isHungerAlert));
             }
         }
     }
