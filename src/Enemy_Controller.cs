@@ -221,7 +221,7 @@ public class Enemy_Controller : MonoBehaviour {
     }
 
     void Update  () {
-      if (RFPSUIController.SharedInstance.isGameOver)
+      if (RFPSUIController.SharedInstance.isGameOver || Dead)
       {
         return;
       }

@@ -393,6 +393,11 @@ public class CombatTests : GameTest
         s3.GetComponent<EnemyDemageManager>().ApplyDamage(10);
         Run(0.1f);
         Assert.True(s3.Enemy_Alert);
+        // A hit that kills an unaware soldier does not set its body attacking.
+        Enemy_Controller s1 = Get<Enemy_Controller>("Soldier1");
+        s1.GetComponent<EnemyDemageManager>().ApplyDamage(100);
+        Program.Frame();
+        Assert.False(s1.Enemy_Anim.HostConsumeTrigger("Attack"));
         Enemy_Controller s2 = Get<Enemy_Controller>("Soldier2");
         Assert.False(s2.Enemy_Alert);
         p.transform.position = new Vector3(-4, 0, 6);
