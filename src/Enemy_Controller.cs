@@ -264,16 +264,23 @@ public class Enemy_Controller : MonoBehaviour {
                 if (EM.Equals(Enemy_Movement.Alert)) {
                     // needCoverPoint is false on the first alert, so that run uses the Destination
                     // already set; each later alert takes the next entry in nextCoverPoint.
+                    // A step to a cover point turns the agent back on (StandBy turns it off).
                     if (index < nextCoverPoint.Length && needCoverPoint) {
                         currentCoverPoint = nextCoverPoint[index];
                         index++;
                         Destination = currentCoverPoint.gameObject;
+                        Enemy_Nav.enabled = true;
                     }
                     if (Destination != null && Enemy_Nav.enabled) {
                         print("compliler is coming here");
                         Enemy_Nav.speed = runSpeed;
                         Enemy_Nav.SetDestination(Destination.transform.position);
                         Start_Attack();                   
+                        // The run to Destination holds the first cover step back by coverDelayTime.
+                        if (!needCoverPoint) {
+                            hasNextPoint = true;
+                            StartCoroutine(nextCoverPointDelay(coverDelayTime));
+                        }
                     }
                 }
                 else {
@@ -380,7 +387,7 @@ public class Enemy_Controller : MonoBehaviour {
 
     /// <summary>
     /// Enemies without patrol points turn their agent off here; BecomeUnaware only turns it back on
-    /// when patrol points exist.
+    /// when patrol points exist, and a step to the next cover point turns it on.
     /// </summary>
     IEnumerator  StandBy()  {
         if (Movement_Points.Length <= 0)

@@ -405,6 +405,30 @@ public class CombatTests : GameTest
         Assert.True(s2.Enemy_Alert);
     }
 
+    // An alert-type soldier runs to its destination, attacks there, and coverDelayTime (3 s) after its
+    // alert runs on to its cover point.
+    [Fact]
+    public void EnemySoldier_AlertTypeRunsToItsDestinationThenToItsCoverPoint()
+    {
+        Load(1, false);
+        Enemy_Controller s1 = Get<Enemy_Controller>("Soldier1");
+        s1.EM = Enemy_Controller.Enemy_Movement.Alert;
+        s1.Destination = new GameObject("Destination");
+        s1.Destination.transform.position = new Vector3(0.7f, 0, 12);
+        Transform cover = new GameObject("CoverPoint").transform;
+        cover.position = new Vector3(0.7f, 0, 14);
+        GameScene.Set(s1, "nextCoverPoint", new[] { cover });
+        GameScene.Set(s1, "coverDelayTime", 3f);
+        Program.Frame();
+        Click("StartButton");
+        Run(1f);
+        Assert.Equal(12f, s1.transform.position.z, 0.2f);
+        Run(1.5f);
+        Assert.False(s1.Enemy_Nav.enabled);
+        Run(2f);
+        Assert.Equal(14f, s1.transform.position.z, 0.2f);
+    }
+
     // The boss's eyes check for the player every 2 s.
     [Fact]
     public void EnemyBoss_ApproachesStopsWithin12AndShoots()
