@@ -624,7 +624,7 @@ public class TDKAI_Brain : MonoBehaviour
 							// Hitbox damage is weapon damage times DamageMultiplier, plus the
 							// hitbox's own DamageMultiplier added, not multiplied; e.g. 20 * 0.5 +
 							// 2 = 12.
-							hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, (damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier), GetComponent<PhotonView>().viewID);
+							hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, (damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier), false);
 						}
 						else
 						{
@@ -725,7 +725,7 @@ public class TDKAI_Brain : MonoBehaviour
 							damage = Gun.GetComponent<WeaponInfo>().Damage * DamageMultiplier;
 							if (hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>())
 							{
-								hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, (damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier));
+								hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, (damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier), false);
 							}
 							else
 							{

@@ -499,6 +499,24 @@ public class CombatTests : GameTest
         Assert.Equal(brain.RunSpeed / 2, brain.GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
     }
 
+    // The gunman's shots hurt a player with a PhotonView, from a gunman without one, then with one.
+    [Fact]
+    public void ShooterAI_ShotsHurtAPlayerWithAPhotonView()
+    {
+        GameObject p = Play(4).mainController;
+        TDKAI_Brain brain = Get<TDKAI_Brain>("Gunman");
+        WeaponInfo gun = brain.Gun.GetComponent<WeaponInfo>();
+        gun.maxSprayX = gun.maxSprayY = 0f;
+        Health health = p.GetComponent<Health>();
+        p.AddComponent<PhotonView>();
+        Run(3f);
+        Assert.True(health.health < 100f);
+        brain.gameObject.AddComponent<PhotonView>();
+        float before = health.health;
+        Run(2f);
+        Assert.True(health.health < before);
+    }
+
     [Fact]
     public void ShooterAI_SightNeedsRangeAndLineOfSightFarAIDespawns()
     {
