@@ -732,11 +732,11 @@ public class WeaponControl : Photon.MonoBehaviour
                         damage = CurrentGun.GetComponent<WeaponInfo>().Damage;
 
                         // Networked targets receive the damage as a buffered RPC to all clients.
-                        // Players joining later are then also sent it. The shooter's view ID goes
-                        // with the damage. Unnetworked targets are damaged directly. Hitbox
-                        // DamageMultiplier is added to the base damage, not multiplied.
+                        // Players joining later are then also sent it. Takedamage's headshot flag
+                        // (false) goes with the damage. Unnetworked targets are damaged directly.
+                        // Hitbox DamageMultiplier is added to the base damage, not multiplied.
                         if (hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>())
-                            hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier, this.gameObject.GetComponent<PhotonView>().viewID);
+                            hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier, false);
 
                         else hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.Takedamage(damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier);
 
@@ -931,7 +931,7 @@ public class WeaponControl : Photon.MonoBehaviour
                             damage = CurrentGun.GetComponent<WeaponInfo>().Damage;
 
                             if (hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>())
-                                hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier);
+                                hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier, false);
 
                             else hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.Takedamage(damage);
 

@@ -314,6 +314,22 @@ public class CombatTests : GameTest
         Assert.True(drum.position.z > 8.5f);
     }
 
+    // Shots hurt the gunman with a PhotonView, from a player without one, then with one.
+    [Fact]
+    public void Shooting_HurtsAGunmanWithAPhotonView()
+    {
+        GameObject p = Play(4).mainController;
+        Health gunman = Get<Health>("Gunman");
+        gunman.gameObject.AddComponent<PhotonView>();
+        p.transform.position = new Vector3(0.7f, 0, 2f);
+        Press("Fire1", 0.3f);
+        Assert.True(gunman.health < 100f);
+        p.AddComponent<PhotonView>();
+        float before = gunman.health;
+        Press("Fire1", 0.3f);
+        Assert.True(gunman.health < before);
+    }
+
     // Soldier1's body shots, then crouching Soldier2's head behind it; Target1's head.
     [Fact]
     public void Shooting_HeadHitsKillAsHeadshotsBodyHitsDoNot()
