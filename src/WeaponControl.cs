@@ -933,7 +933,7 @@ public class WeaponControl : Photon.MonoBehaviour
                             if (hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>())
                                 hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier, false);
 
-                            else hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.Takedamage(damage);
+                            else hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.Takedamage(damage + hit.collider.gameObject.GetComponent<Hitmark>().DamageMultiplier);
 
 
                             if (hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.health <= 1 && GetComponent<PhotonView>().isMine)
