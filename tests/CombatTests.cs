@@ -314,6 +314,22 @@ public class CombatTests : GameTest
         Assert.True(drum.position.z > 8.5f);
     }
 
+    // Shots hurt the gunman with a PhotonView, from a player without one, then with one.
+    [Fact]
+    public void Shooting_HurtsAGunmanWithAPhotonView()
+    {
+        GameObject p = Play(4).mainController;
+        Health gunman = Get<Health>("Gunman");
+        gunman.gameObject.AddComponent<PhotonView>();
+        p.transform.position = new Vector3(0.7f, 0, 2f);
+        Press("Fire1", 0.3f);
+        Assert.True(gunman.health < 100f);
+        p.AddComponent<PhotonView>();
+        float before = gunman.health;
+        Press("Fire1", 0.3f);
+        Assert.True(gunman.health < before);
+    }
+
     // Soldier1's body shots, then crouching Soldier2's head behind it; Target1's head.
     [Fact]
     public void Shooting_HeadHitsKillAsHeadshotsBodyHitsDoNot()
@@ -393,11 +409,40 @@ public class CombatTests : GameTest
         s3.GetComponent<EnemyDemageManager>().ApplyDamage(10);
         Run(0.1f);
         Assert.True(s3.Enemy_Alert);
+        // A hit that kills an unaware soldier does not set its body attacking.
+        Enemy_Controller s1 = Get<Enemy_Controller>("Soldier1");
+        s1.GetComponent<EnemyDemageManager>().ApplyDamage(100);
+        Program.Frame();
+        Assert.False(s1.Enemy_Anim.HostConsumeTrigger("Attack"));
         Enemy_Controller s2 = Get<Enemy_Controller>("Soldier2");
         Assert.False(s2.Enemy_Alert);
         p.transform.position = new Vector3(-4, 0, 6);
         Run(0.1f);
         Assert.True(s2.Enemy_Alert);
+    }
+
+    // An alert-type soldier runs to its destination, attacks there, and coverDelayTime (3 s) after its
+    // alert runs on to its cover point.
+    [Fact]
+    public void EnemySoldier_AlertTypeRunsToItsDestinationThenToItsCoverPoint()
+    {
+        Load(1, false);
+        Enemy_Controller s1 = Get<Enemy_Controller>("Soldier1");
+        s1.EM = Enemy_Controller.Enemy_Movement.Alert;
+        s1.Destination = new GameObject("Destination");
+        s1.Destination.transform.position = new Vector3(0.7f, 0, 12);
+        Transform cover = new GameObject("CoverPoint").transform;
+        cover.position = new Vector3(0.7f, 0, 14);
+        GameScene.Set(s1, "nextCoverPoint", new[] { cover });
+        GameScene.Set(s1, "coverDelayTime", 3f);
+        Program.Frame();
+        Click("StartButton");
+        Run(1f);
+        Assert.Equal(12f, s1.transform.position.z, 0.2f);
+        Run(1.5f);
+        Assert.False(s1.Enemy_Nav.enabled);
+        Run(2f);
+        Assert.Equal(14f, s1.transform.position.z, 0.2f);
     }
 
     // The boss's eyes check for the player every 2 s.
@@ -468,6 +513,24 @@ public class CombatTests : GameTest
         Run(0.1f);
         Assert.True(brain.hasTarget);
         Assert.Equal(brain.RunSpeed / 2, brain.GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
+    }
+
+    // The gunman's shots hurt a player with a PhotonView, from a gunman without one, then with one.
+    [Fact]
+    public void ShooterAI_ShotsHurtAPlayerWithAPhotonView()
+    {
+        GameObject p = Play(4).mainController;
+        TDKAI_Brain brain = Get<TDKAI_Brain>("Gunman");
+        WeaponInfo gun = brain.Gun.GetComponent<WeaponInfo>();
+        gun.maxSprayX = gun.maxSprayY = 0f;
+        Health health = p.GetComponent<Health>();
+        p.AddComponent<PhotonView>();
+        Run(3f);
+        Assert.True(health.health < 100f);
+        brain.gameObject.AddComponent<PhotonView>();
+        float before = health.health;
+        Run(2f);
+        Assert.True(health.health < before);
     }
 
     [Fact]
