@@ -251,8 +251,8 @@ public class PlayerCoverManager : MonoBehaviour
         animStates.Direction = 0f;
         agent.enabled = false;
 
-        // animMove was set by MoveWait. If MoveWait has not added it yet when the walk ends, this
-        // line gets null.
+        // animMove is set by MoveWait, which may add it only after the walk has ended; wait for it.
+        yield return new WaitUntil(() => animMove != null);
         animMove.enabled = false;
         Destroy(animMove);   
         yield return null;

@@ -123,6 +123,17 @@ public class CombatTests : GameTest
         Assert.Equal(2f, p.transform.position.y, 1);
     }
 
+    // From Cover1's own spot the walk ends at once, before MoveWait has added the root-motion mover.
+    [Fact]
+    public void Cover_NextCoverFromItsSpotLeavesNoAnimatorMove()
+    {
+        GameObject p = Play(1).mainController;
+        p.transform.position = Get<CoverInfo>("Cover1").targetPoint.position;
+        Click("NextCoverButton");
+        Run(1f);
+        Assert.Null(p.GetComponent<AnimatorMove>());
+    }
+
     // Job 19: parkour and ladder.
     [Fact]
     public void ParkourAndLadder_ClimbVaultsAndTheLadderIsClimbed()
