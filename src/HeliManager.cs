@@ -157,10 +157,9 @@ public class HeliManager : MonoBehaviour
     }
     private void OnMove()
     {
-        // The model's nose points along its negative local forward axis. Translate uses local
-        // space by default, and this direction is passed in world space, so movement depends on
-        // how the model is rotated.
-        this.transform.Translate(-this.transform.forward * moveSpeed * Time.deltaTime);
+        // Translate uses local space by default, so the heli moves along its own forward axis,
+        // which OnTurn keeps turning toward the target.
+        this.transform.Translate(Vector3.forward * moveSpeed * Time.deltaTime);
     }
     private void OnTurn()
     {

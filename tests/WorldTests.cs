@@ -86,6 +86,20 @@ public class WorldTests : GameTest
         }
     }
 
+    // Turned to face +x, with its start point 30 ahead that way, it flies nose first along +x.
+    [Fact]
+    public void HelicopterDrop_FliesAlongItsHeading()
+    {
+        Play(2);
+        Transform heli = Named("Helicopter").transform;
+        heli.rotation = Quaternion.Euler(0, 90, 0);
+        Vector3 from = heli.position;
+        Named("HeliStart").transform.position = from + new Vector3(30, 0, 0);
+        Run(1f);
+        Assert.InRange(heli.position.x - from.x, 24f, 26f);
+        Assert.Equal(from.z, heli.position.z, 1);
+    }
+
     [Fact]
     public void AirRaid_TheMannedAntiAircraftGunShootsTheBombersDown()
     {
