@@ -57,11 +57,11 @@ public class CoverRayCaster : MonoBehaviour
 
     void UsingTouch()
     {
-        // The mouse position also holds the touch position on mobile. The range here is fixed at
-        // 50 and ignores maxDistance.
+        // The mouse position also holds the touch position on mobile, and a tap presses the mouse
+        // button. The range here is fixed at 50 and ignores maxDistance.
         ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
-        if (Physics.Raycast(ray, out rayHit, 50, targetMask))
+        if (Input.GetMouseButtonDown(0) && Physics.Raycast(ray, out rayHit, 50, targetMask))
         {
             CoverInfo coverInfo = rayHit.collider.GetComponent<CoverInfo>();
 

@@ -533,6 +533,19 @@ public class CombatTests : GameTest
         Assert.True(cover.CoverFull);
     }
 
+    // In touch mode the pointer resting over an offered cover sends the player nowhere without a tap.
+    [Fact]
+    public void Cover_TouchRayOverAnOfferedCoverWaitsForATap()
+    {
+        Play(1);
+        Get<CoverRayCaster>("CameraRig").rayType = RayType.Touch;
+        CoverInfo c1 = Get<CoverInfo>("Cover1");
+        Ray pointer = Camera.main.ScreenPointToRay(Input.mousePosition);
+        c1.transform.position = pointer.origin + pointer.direction * 3f;
+        Run(0.2f);
+        Assert.False(c1.isTakeCovered);
+    }
+
     [Fact]
     public void ParkourAndLadder_HighWallClimbsSlideGroundSlidesLadderRules()
     {

@@ -67,10 +67,13 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
-        // No mouse here: the pointer rests at the screen's corner and its axes read 0.
+        // No mouse here: the pointer rests at the screen's corner, its axes read 0 and its buttons
+        // are never pressed.
         public static Vector3 mousePosition => Vector3.zero;
 
         public static float GetAxis(string axisName) => 0f;
+
+        public static bool GetMouseButtonDown(int button) => false;
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
 
