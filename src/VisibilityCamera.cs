@@ -17,8 +17,10 @@ public class VisibilityCamera : MonoBehaviour
         // The loop ends once this component is disabled.
         while (this.enabled)
         {
+            // The main camera's view decides, since a disabled renderer never reports isVisible again.
+            Plane[] planes = GeometryUtility.CalculateFrustumPlanes(Camera.main);
             foreach (var renderer in renderers)
-                renderer.enabled = renderer.isVisible;
+                renderer.enabled = GeometryUtility.TestPlanesAABB(planes, renderer.bounds);
             yield return null;
         }
     }

@@ -196,6 +196,15 @@ public class WorldTests : GameTest
         Assert.Equal(45f, Mathf.Repeat(Named("Fan").transform.eulerAngles.y - fan, 360f), 0);
         Program.Look(new Vector2(120, 0), "Turntable");
         Assert.True(Named("Statue").transform.localEulerAngles.y > 300f);
+
+        // The crate ahead goes off while the camera looks 100 degrees away, and on again once it looks back.
+        Renderer crate = Named("Crate").GetComponent<Renderer>();
+        Program.Look(new Vector2(400, 0), null);
+        Run(1f);
+        Assert.False(crate.enabled);
+        Program.Look(new Vector2(-400, 0), null);
+        Run(1f);
+        Assert.True(crate.enabled);
     }
 
     // ---- the rules they rest on ----

@@ -63,6 +63,41 @@ namespace UnityEngine
             Vector3 dir = t.forward + t.right * sx + t.up * sy;
             return new Ray(t.position, dir.normalized);
         }
+
+        // The view's planes, normals inward, in Unity's order: left, right, bottom, top, near (0.3), far.
+        internal Plane[] FrustumPlanes()
+        {
+            float tanHalf = MathF.Tan(FieldOfView * 0.5f * MathF.PI / 180f);
+            Transform t = transform;
+            Vector3 w = t.right * tanHalf * (ScreenWidth / ScreenHeight);
+            Vector3 h = t.up * tanHalf;
+            return new[]
+            {
+                new Plane(Vector3.Cross(t.up, t.forward - w), t.position),
+                new Plane(Vector3.Cross(t.forward + w, t.up), t.position),
+                new Plane(Vector3.Cross(t.forward - h, t.right), t.position),
+                new Plane(Vector3.Cross(t.right, t.forward + h), t.position),
+                new Plane(t.forward, t.position + t.forward * 0.3f),
+                new Plane(-t.forward, t.position + t.forward * farClipPlane),
+            };
+        }
+    }
+
+    public sealed class GeometryUtility
+    {
+        public static Plane[] CalculateFrustumPlanes(Camera camera) => camera.FrustumPlanes();
+
+        // A box is outside when it lies wholly behind one of the planes.
+        public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
+        {
+            foreach (Plane p in planes)
+            {
+                Vector3 n = p.normal, e = bounds.extents;
+                if (p.GetDistanceToPoint(bounds.center) < -(Mathf.Abs(n.x) * e.x + Mathf.Abs(n.y) * e.y + Mathf.Abs(n.z) * e.z))
+                    return false;
+            }
+            return true;
+        }
     }
 
     public sealed class Light : Behaviour
@@ -137,6 +172,8 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && !destroyed && gameObject.activeInHierarchy;
+        // No mesh here: a unit box at the transform, scaled by it.
+        public Bounds bounds => new Bounds(transform.position, transform.lossyScale * 0.5f);
     }
 
     public sealed class LineRenderer : Renderer

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine API (UnityEngine): Vector2, Vector3, Quaternion, Color, Ray, Mathf and
-// Random, written from what the game's scripts need, with Unity's conventions; not Unity's code.
+// Stand-in for the Unity engine API (UnityEngine): Vector2, Vector3, Quaternion, Color, Ray, Plane, Mathf
+// and Random, written from what the game's scripts need, with Unity's conventions; not Unity's code.
 
 namespace UnityEngine
 {
@@ -390,6 +390,20 @@ namespace UnityEngine
             get => dir;
             set => dir = value.normalized;
         }
+    }
+
+    public struct Plane
+    {
+        public Plane(Vector3 inNormal, Vector3 inPoint)
+        {
+            normal = inNormal.normalized;
+            distance = -Vector3.Dot(normal, inPoint);
+        }
+
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+
+        public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(normal, point) + distance;
     }
 
     public struct Mathf
