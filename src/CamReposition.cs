@@ -64,6 +64,8 @@ public class CamReposition : MonoBehaviour {
             recall = true;
         }
 
+        // The pivot's resting place, which the start move and the fire kick work from.
+        startPos = CameraPivot.localPosition;
     }
     void LerpCamera()
     {

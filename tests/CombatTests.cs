@@ -246,6 +246,26 @@ public class CombatTests : GameTest
         Assert.InRange(hi, 0.69f, 0.701f);
     }
 
+    // The fire kick takes the pivot effectDistance (2) from where it rested at the start, not from the rig.
+    [Fact]
+    public void CameraKick_NudgesThePivotFromItsRestingPlace()
+    {
+        Load(5, false);
+        CameraHandler pivot = Get<CameraHandler>("CameraPivot");
+        pivot.isBobbing = false;
+        Vector3 rest = new Vector3(0, 0, -1);
+        pivot.transform.localPosition = rest;
+        Program.Frame();
+        Get<CamReposition>("CameraRig").ZoomFire();
+        float far = 0f;
+        for (int i = 0; i < 60; i++)
+        {
+            Program.Frame();
+            far = System.Math.Max(far, Vector3.Distance(pivot.transform.localPosition, rest));
+        }
+        Assert.Equal(2f, far, 2);
+    }
+
     [Fact]
     public void CameraAndCanvas_FollowTheAimAndCoverStances()
     {
