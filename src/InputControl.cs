@@ -185,13 +185,12 @@ public class InputControl : MonoBehaviour
             }
             else
             {
-                // In cover H is only updated when at most one side is open; with both sides open H
-                // keeps its previous value.
+                // In cover H follows the stick whichever sides are open.
                 if (!leftfree && !Rightfree)
                 {
                     H = CrossPlatformInputManager.GetAxis("Horizontal") * 2;
                 }
-                if (leftfree && !Rightfree)
+                if (leftfree)
                 {
                     H = CrossPlatformInputManager.GetAxis("Horizontal") * 2;
                 }
@@ -214,7 +213,7 @@ public class InputControl : MonoBehaviour
                 {
                     H = CrossPlatformInputManager.GetAxis("Horizontal");
                 }
-                if (leftfree && !Rightfree)
+                if (leftfree)
                 {
                     H = CrossPlatformInputManager.GetAxis("Horizontal");
                 }
