@@ -284,7 +284,10 @@ public class InputControl : MonoBehaviour
         //make player Unagressif after some time
         if (AS_Script.Aggressive)
         {
-            Invoke("UnAgresive", 15.0f);
+            if (!IsInvoking("UnAgresive"))
+            {
+                Invoke("UnAgresive", 15.0f);
+            }
         }
         else
         {
@@ -340,6 +343,8 @@ public class InputControl : MonoBehaviour
         if (CrossPlatformInputManager.GetButton("Fire1") && anim.GetFloat("ParkourState") == 0)
         {
             AS_Script.Aggressive = true;
+            // The 15 s before the player calms down count from the last shot.
+            CancelInvoke("UnAgresive");
 
             // Fire is only set when aiming or in cover; since aim tracks Fire1 here, fire is true
             // whenever Fire1 is held outside parkour.

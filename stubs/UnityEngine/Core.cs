@@ -179,6 +179,8 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(p => p.owner == this && p.method == methodName);
 
+        public bool IsInvoking(string methodName) => Engine.invokes.Exists(p => p.owner == this && p.method == methodName);
+
         public static void print(object message) => Debug.Log(message);
     }
 
