@@ -81,14 +81,14 @@ public class HandlePlayerUI : MonoBehaviour
         newX += mouseXSensitivity * UI_Aim.xDelta;
         newY += mouseYSensitivity * UI_Aim.yDelta;
 
+        // Yaw wraps into 0..360, so 370 becomes 10; pitch is held between minAngle and maxAngle.
+        newX = Mathf.Repeat(newX, 360);
+        newY = Mathf.Clamp(newY, minAngle, maxAngle);
+
         Vector3 eulerAngles = new Vector3();
 
         eulerAngles.x = newY;
         eulerAngles.y = newX;
-
-        // Yaw wraps into 0..360, so 370 becomes 10; pitch is held between minAngle and maxAngle.
-        newX = Mathf.Repeat(newX, 360);
-        newY = Mathf.Clamp(newY, minAngle, maxAngle);
 
         pivot.localRotation = Quaternion.Slerp(pivot.localRotation, Quaternion.Euler(eulerAngles), Time.deltaTime * rotationSpeed);
 
