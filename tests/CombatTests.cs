@@ -123,6 +123,17 @@ public class CombatTests : GameTest
         Assert.Equal(2f, p.transform.position.y, 1);
     }
 
+    // From Cover1's own spot the walk ends at once, before MoveWait has added the root-motion mover.
+    [Fact]
+    public void Cover_NextCoverFromItsSpotLeavesNoAnimatorMove()
+    {
+        GameObject p = Play(1).mainController;
+        p.transform.position = Get<CoverInfo>("Cover1").targetPoint.position;
+        Click("NextCoverButton");
+        Run(1f);
+        Assert.Null(p.GetComponent<AnimatorMove>());
+    }
+
     // Job 19: parkour and ladder.
     [Fact]
     public void ParkourAndLadder_ClimbVaultsAndTheLadderIsClimbed()
@@ -233,6 +244,26 @@ public class CombatTests : GameTest
         }
         Assert.InRange(lo, 0.299f, 0.31f);
         Assert.InRange(hi, 0.69f, 0.701f);
+    }
+
+    // The fire kick takes the pivot effectDistance (2) from where it rested at the start, not from the rig.
+    [Fact]
+    public void CameraKick_NudgesThePivotFromItsRestingPlace()
+    {
+        Load(5, false);
+        CameraHandler pivot = Get<CameraHandler>("CameraPivot");
+        pivot.isBobbing = false;
+        Vector3 rest = new Vector3(0, 0, -1);
+        pivot.transform.localPosition = rest;
+        Program.Frame();
+        Get<CamReposition>("CameraRig").ZoomFire();
+        float far = 0f;
+        for (int i = 0; i < 60; i++)
+        {
+            Program.Frame();
+            far = System.Math.Max(far, Vector3.Distance(pivot.transform.localPosition, rest));
+        }
+        Assert.Equal(2f, far, 2);
     }
 
     [Fact]
@@ -583,6 +614,19 @@ public class CombatTests : GameTest
         }
         Assert.True(cover.CloseCall);
         Assert.True(cover.CoverFull);
+    }
+
+    // In touch mode the pointer resting over an offered cover sends the player nowhere without a tap.
+    [Fact]
+    public void Cover_TouchRayOverAnOfferedCoverWaitsForATap()
+    {
+        Play(1);
+        Get<CoverRayCaster>("CameraRig").rayType = RayType.Touch;
+        CoverInfo c1 = Get<CoverInfo>("Cover1");
+        Ray pointer = Camera.main.ScreenPointToRay(Input.mousePosition);
+        c1.transform.position = pointer.origin + pointer.direction * 3f;
+        Run(0.2f);
+        Assert.False(c1.isTakeCovered);
     }
 
     [Fact]
