@@ -13,14 +13,14 @@ public class CheckDailyBonuns : MonoBehaviour
     void Start()
     {
 
-        System.DateTime temp = System.DateTime.Now;
+        System.DateTime now = System.DateTime.Now;
 
         // HasLogin is written only when a reward is claimed, so every start before the first claim
         // counts as a first login.
         if (!PlayerPrefs.HasKey("HasLogin"))
         {
             print("user has login first time");
-            PlayerPrefs.SetString("LoginDayTime", temp.ToString());
+            PlayerPrefs.SetString("LoginDayTime", now.ToString());
             print("use is login first time . give reward");
             // Both calls wait one second, and by then Awake has already fetched the controller.
             Invoke("ShowDailyBonusPopUp", 1.0f);
@@ -32,7 +32,7 @@ public class CheckDailyBonuns : MonoBehaviour
             print("pprevious time is :  " + System.Convert.ToDateTime(PlayerPrefs.GetString("LoginDayTime")));
             // The stored time is text from DateTime.ToString, so reading it back relies on the
             // same culture format.
-            System.TimeSpan diff = temp - System.Convert.ToDateTime(PlayerPrefs.GetString("LoginDayTime"));
+            System.TimeSpan diff = now - System.Convert.ToDateTime(PlayerPrefs.GetString("LoginDayTime"));
             print("time difference is : " + diff.Hours + " dfsd" + diff.TotalHours + "days : " + diff.TotalDays);
             // TotalDays > 1 means the same as TotalHours > 24, so any gap over a day, for example
             // 25 hours, opens the popup.
@@ -91,14 +91,14 @@ public class CheckDailyBonuns : MonoBehaviour
 
         PlayerPrefs.SetInt("CurrentGiftCollected", temp_CurrentGiftCollected + 1);
 
-        int temp_gold = PlayerPrefs.GetInt("TotalCash", 0);
-        print("cash before addition is : " + temp_gold);
-        temp_gold = temp_gold + reward;
+        int temp_cash = PlayerPrefs.GetInt("TotalCash", 0);
+        print("cash before addition is : " + temp_cash);
+        temp_cash = temp_cash + reward;
         // Needs a MainMenuController on this same object.
         StartCoroutine(GetComponent<MainMenuController>().showAddCurrencyParticles(Vector3.zero, reward, 0f) );
 
-        temp_gold = PlayerPrefs.GetInt("TotalCash", 0);
-        print("current after addition is : " + temp_gold);
+        temp_cash = PlayerPrefs.GetInt("TotalCash", 0);
+        print("current after addition is : " + temp_cash);
         // The seventh claim reads 6 here, so the count goes back to 0 and a new cycle starts.
         if (temp_CurrentGiftCollected >= 6)   // means all seven gifts have been collected
         {
@@ -114,8 +114,7 @@ public class CheckDailyBonuns : MonoBehaviour
 
     public void ResetTime()
     {
-        System.DateTime temp = System.DateTime.Now;
-        PlayerPrefs.SetString("LoginDayTime", temp.ToString());
+        PlayerPrefs.SetString("LoginDayTime", System.DateTime.Now.ToString());
 
     }
 

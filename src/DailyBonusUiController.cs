@@ -135,26 +135,26 @@ public class DailyBonusUiController : MonoBehaviour
 
         // The effect is created at the popup's position, then moved onto the button and parented
         // to it so it follows the button.
-        GameObject temp = Instantiate(CoinsEffect, gameObject.transform.position, Quaternion.identity) as GameObject;
+        GameObject effect = Instantiate(CoinsEffect, gameObject.transform.position, Quaternion.identity);
 
-        temp.transform.parent = RewardImages[id].transform;
-        temp.transform.position = RewardImages[id].transform.position;
-        temp.transform.eulerAngles = new Vector3(0f, -180f, 0f);
+        effect.transform.parent = RewardImages[id].transform;
+        effect.transform.position = RewardImages[id].transform.position;
+        effect.transform.eulerAngles = new Vector3(0f, -180f, 0f);
         // PlayClipAtPoint uses its own temporary source, so the sound keeps playing after this
         // object is deactivated below.
         AudioSource.PlayClipAtPoint(CoinSound, Camera.main.transform.position);
         print("particle has been shown");
-        Destroy(temp,2f);
+        Destroy(effect,2f);
         gameObject.SetActive(false);
         MenuParent.SetActive(true);
     }
 
     public void ActiveRewardImage()
     {
-        int temp = refCheckDailyBonus.CurrentGiftStatus();
+        int count = refCheckDailyBonus.CurrentGiftStatus();
         // Only the next unclaimed day becomes clickable; a stored count from 0 to 6 maps straight
         // to indexes 0 to 6.
-        RewardImages[temp].interactable = true;
+        RewardImages[count].interactable = true;
 
     }
 }

@@ -62,7 +62,6 @@ namespace Generic
         IEnumerator ScreenFade()
         {
             //===========================================================
-            // PART1
             // this chunck is to calculate how long does the for loop have to loop based on speed
             // and sets the variable that is used for the actual lerping to the starting color value
             //===========================================================

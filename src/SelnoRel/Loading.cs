@@ -13,7 +13,7 @@ namespace SelnoRel
         public Text loadingText;
         public Image loadingBar;
 
-        AsyncOperation asyn;
+        AsyncOperation loadOperation;
         bool isLoading;
         // Use this for initialization
         void Start()
@@ -26,12 +26,12 @@ namespace SelnoRel
         public void Level(int index)
         {
             isLoading = true;
-            asyn = SceneManager.LoadSceneAsync(index);
+            loadOperation = SceneManager.LoadSceneAsync(index);
         }
         public void Level(string levelName)
         {
             isLoading = true;
-            asyn = SceneManager.LoadSceneAsync(levelName);
+            loadOperation = SceneManager.LoadSceneAsync(levelName);
         }
         // Update is called once per frame
         void Update()
@@ -40,8 +40,8 @@ namespace SelnoRel
             {
                 // Example: progress 0.45 shows "45 %"; Unity reports at most 0.9 until activation,
                 // so the label tops out near 90.
-                loadingText.text = (asyn.progress * 100).ToString("00") + " %";
-                loadingBar.fillAmount = asyn.progress;
+                loadingText.text = (loadOperation.progress * 100).ToString("00") + " %";
+                loadingBar.fillAmount = loadOperation.progress;
             }
         }
     }

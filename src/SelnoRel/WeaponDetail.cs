@@ -63,12 +63,12 @@ namespace SelnoRel
                 priceText.text = price.ToString()+" $   |   "+goldPrice+"Gold";
             }
             // Stats range 0..100, mapped to fill amounts 0..1.
-            damageFiller.fillAmount = ((float)damage) / 100f;
-            fireRateFiller.fillAmount = ((float)fireRate) / 100f;
-            accuracyFiller.fillAmount = ((float)accuracy) / 100f;
-            ammoFiller.fillAmount = ((float)ammo) / 100f;
-            zoomFiller.fillAmount = ((float)zoom) / 100f;
-            rangeFiller.fillAmount = ((float)range) / 100f;
+            damageFiller.fillAmount = damage / 100f;
+            fireRateFiller.fillAmount = fireRate / 100f;
+            accuracyFiller.fillAmount = accuracy / 100f;
+            ammoFiller.fillAmount = ammo / 100f;
+            zoomFiller.fillAmount = zoom / 100f;
+            rangeFiller.fillAmount = range / 100f;
             nameText.text = name;
         }
         public void Show()

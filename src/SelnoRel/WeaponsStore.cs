@@ -36,10 +36,10 @@ namespace SelnoRel
         {
 			// Turns the saved gun index into a store index; values below 2 mark nothing as
 			// selected.
-			int temp = PlayerPrefs.GetInt("CurrentGun", 2) - 2;
-			if (temp >= 0)
+			int selectedIndex = PlayerPrefs.GetInt("CurrentGun", 2) - 2;
+			if (selectedIndex >= 0)
 			{
-				weapons[temp].isSelected = true;
+				weapons[selectedIndex].isSelected = true;
 			}
 			// Starting on the last card lets the following Next step wrap to card 0 and show it.
 			currentIndex = weapons.Count-1;
