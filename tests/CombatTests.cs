@@ -40,7 +40,7 @@ public class CombatTests : GameTest
         return health;
     }
 
-    // Job 16 (shared/jobs.md): player control.
+    // Player control.
     [Fact]
     public void PlayerControl_StickAndButtonsDriveTheAnimator()
     {
@@ -73,7 +73,7 @@ public class CombatTests : GameTest
         Assert.True(p.GetComponent<CharacterController>().isGrounded);
     }
 
-    // Job 17: shooting; four 25-damage pistol shots kill Soldier1.
+    // Shooting; four 25-damage pistol shots kill Soldier1.
     [Fact]
     public void Shooting_FireKillsTheSoldierInLineAndCountsShots()
     {
@@ -89,7 +89,7 @@ public class CombatTests : GameTest
         Assert.Equal(4, Task(Task_Type.MaxBullet).CurrentProgress);
     }
 
-    // Job 18: cover.
+    // Cover.
     [Fact]
     public void Cover_NextCoverButtonWalksThePlayerIntoCover()
     {
@@ -134,7 +134,7 @@ public class CombatTests : GameTest
         Assert.Null(p.GetComponent<AnimatorMove>());
     }
 
-    // Job 19: parkour and ladder.
+    // Parkour and ladder.
     [Fact]
     public void ParkourAndLadder_ClimbVaultsAndTheLadderIsClimbed()
     {
@@ -175,7 +175,7 @@ public class CombatTests : GameTest
         Assert.InRange(p.transform.position.y, 2f, 3f);
     }
 
-    // Job 20: enemy soldiers.
+    // Enemy soldiers.
     [Fact]
     public void EnemySoldier_AlertsAttacksHurtsThePlayerAndDies()
     {
@@ -200,7 +200,7 @@ public class CombatTests : GameTest
         Assert.Equal(1, GameController.Instance.currentLevel.killedEnemies);
     }
 
-    // Job 21: shooter AI (it stops DistanceToWaypoint short of its post; the gunman is removed 10 s after
+    // Shooter AI (it stops DistanceToWaypoint short of its post; the gunman is removed 10 s after
     // death).
     [Fact]
     public void ShooterAI_SeesAimsFiresDiesAndDespawns()

@@ -1,5 +1,5 @@
-// Game_Play jobs 8-15 (level start, tasks, HUD, time limit, mission complete and failed, level
-// buttons, pause) and the task, HUD and reward rules they rest on.
+// Game_Play: level start, tasks, HUD, time limit, mission complete and failed, level
+// buttons, pause, and the task, HUD and reward rules they rest on.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

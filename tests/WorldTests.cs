@@ -40,8 +40,6 @@ public class WorldTests : GameTest
         return jet;
     }
 
-    // ---- one test per job ----
-
     [Fact]
     public void Civilians_WalkThePath_AndAKillFailsTheNoCivilianTask()
     {
