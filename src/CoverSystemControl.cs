@@ -345,17 +345,17 @@ public class CoverSystemControl : MonoBehaviour
     }
     void CoverSystem()
     {
-        Ray ray2 = new Ray(CoverDetectorLeft.position, this.transform.forward);
-        RaycastHit outta;
+        Ray leftRay = new Ray(CoverDetectorLeft.position, this.transform.forward);
+        RaycastHit leftHit;
 
-        Ray ray3 = new Ray(CoverDetectorRight.position, this.transform.forward);
-        RaycastHit outat;
-        Ray ray4 = new Ray(CoverDetectorUp.position, this.transform.forward);
-        RaycastHit attaon;
+        Ray rightRay = new Ray(CoverDetectorRight.position, this.transform.forward);
+        RaycastHit rightHit;
+        Ray upRay = new Ray(CoverDetectorUp.position, this.transform.forward);
+        RaycastHit upHit;
 
         // No layer mask here, so any collider within cvrdCloseDist in front of the upper detector
         // marks the cover as full height.
-        if (Physics.Raycast(ray4, out attaon, cvrdCloseDist))
+        if (Physics.Raycast(upRay, out upHit, cvrdCloseDist))
         {
             CoverFull = true;
         }
