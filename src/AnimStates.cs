@@ -70,7 +70,7 @@ public class AnimStates : MonoBehaviour
         controller = gameObject.GetComponent<CharacterController>();
         // CamRig is set only for offline or locally owned players. Remote copies leave it null,
         // and their Update path never reads it.
-        if (!(bool)GetComponent<PhotonView>())
+        if (!GetComponent<PhotonView>())
         {
             CamRig = gameObject.GetComponent<GlobalVars>().cam.GetComponent<CameraRig>();
         }
@@ -86,7 +86,7 @@ public class AnimStates : MonoBehaviour
     {
         // Offline and owned players write their fields into the Animator. Remote copies read the
         // flags back instead.
-        if (!(bool)GetComponent<PhotonView>())
+        if (!GetComponent<PhotonView>())
         {
             // Match targeting runs before ParkourStates, so it uses a target chosen on an earlier
             // frame.
