@@ -83,12 +83,12 @@ public class ParkourDetecter : MonoBehaviour {
 
     public void Parkour()
     {
-        Ray ray = new Ray(ParkourDetector.transform.position, ParkourDetector.transform.forward);
-        Ray ray1 = new Ray(ParkourDetectorTop.transform.position, ParkourDetectorTop.transform.forward);
-        Ray ray2 = new Ray(ParkourDetectorDense.transform.position, ParkourDetectorDense.transform.forward);
+        Ray lowRay = new Ray(ParkourDetector.transform.position, ParkourDetector.transform.forward);
+        Ray topRay = new Ray(ParkourDetectorTop.transform.position, ParkourDetectorTop.transform.forward);
+        Ray denseRay = new Ray(ParkourDetectorDense.transform.position, ParkourDetectorDense.transform.forward);
         // The low, top and dense rays each reach prkrdtector (0.4 by default) and flag only
         // colliders tagged Parkour.
-        if (Physics.Raycast(ray, out VaultHit, prkrdtector))
+        if (Physics.Raycast(lowRay, out VaultHit, prkrdtector))
         {
             print("Hit with: " + VaultHit.collider.tag + "Hit with name : " + VaultHit.collider.name);
             // Any hit obstacle with CoverInfo passes its climb height to AnimStates, even when it
@@ -96,10 +96,10 @@ public class ParkourDetecter : MonoBehaviour {
             var info = VaultHit.collider.GetComponent<CoverInfo>();
             if (info) {
                 print("coverInfo found...");
-                var y = GetComponent<AnimStates>();
-                if (y)
+                var animStates = GetComponent<AnimStates>();
+                if (animStates)
                 {
-                    y.climbHight = info.ClimbHight;
+                    animStates.climbHight = info.ClimbHight;
                     print("Setup Height...");
                 }
             }
@@ -117,7 +117,7 @@ public class ParkourDetecter : MonoBehaviour {
         {
             PLow = false;
         }
-        if (Physics.Raycast(ray1, out ClimbHit, prkrdtector))
+        if (Physics.Raycast(topRay, out ClimbHit, prkrdtector))
         {
             if (ClimbHit.collider.gameObject.tag == "Parkour")
             {
@@ -132,7 +132,7 @@ public class ParkourDetecter : MonoBehaviour {
         {
             PHigh = false;
         }
-        if (Physics.Raycast(ray2, out DenseHit, prkrdtector))
+        if (Physics.Raycast(denseRay, out DenseHit, prkrdtector))
         {
             if (DenseHit.collider.gameObject.tag == "Parkour")
             {
