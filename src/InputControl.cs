@@ -365,28 +365,28 @@ public class InputControl : MonoBehaviour
         //Control Weapon Switching
         if (aim == false && anim.GetFloat("BZWep") == 0)
         {
-            int one = 1;
-            int two = -1;
+            int next = 1;
+            int previous = -1;
             if (!GetComponent<PhotonView>())
             {
                 if (CrossPlatformInputManager.GetButtonDown("NextWeapon") || Input.GetAxis("Mouse ScrollWheel") > 0f)
                 {
-                    Weap_Script.SwitchWeapon(one);
+                    Weap_Script.SwitchWeapon(next);
                 }
                 if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                 {
-                    Weap_Script.SwitchWeapon(two);
+                    Weap_Script.SwitchWeapon(previous);
                 }
             }
             else if (GetComponent<PhotonView>().isMine)
             {
                 if (CrossPlatformInputManager.GetButtonDown("NextWeapon") || Input.GetAxis("Mouse ScrollWheel") > 0f)
                 {
-                    GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, one);
+                    GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, next);
                 }
                 if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                 {
-                    GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, two);
+                    GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, previous);
                 }
             }
         }
