@@ -490,7 +490,7 @@ public class Enemy_Controller : MonoBehaviour {
             return;
         }
         R_Flash.SetActive(true);
-        GameObject R_Bullet = (GameObject)Instantiate(Bullet, R_Flash.transform.position, Quaternion.identity);
+        GameObject R_Bullet = Instantiate(Bullet, R_Flash.transform.position, Quaternion.identity);
         R_Bullet.GetComponent<Bullet>().damageValue = damageMultiplier;
         R_Bullet.tag = "Enemy_Bullet";
         R_Bullet.layer = 17;
@@ -508,7 +508,7 @@ public class Enemy_Controller : MonoBehaviour {
         return;
       }
       R_Flash_Boss.SetActive(true);
-        GameObject R_Bullet = (GameObject)Instantiate(Bullet, R_Flash_Boss.transform.position, Quaternion.identity);
+        GameObject R_Bullet = Instantiate(Bullet, R_Flash_Boss.transform.position, Quaternion.identity);
         R_Bullet.GetComponent<Bullet>().damageValue = damageMultiplier;
         R_Bullet.tag = "Enemy_Bullet";
         R_Bullet.layer = 17;
@@ -525,7 +525,7 @@ public class Enemy_Controller : MonoBehaviour {
             return;
         }
         P_Flash.SetActive(true);
-        GameObject P_Bullet = (GameObject)Instantiate(Bullet, P_Flash.transform.position, Quaternion.identity);
+        GameObject P_Bullet = Instantiate(Bullet, P_Flash.transform.position, Quaternion.identity);
         P_Bullet.GetComponent<Bullet>().damageValue = damageMultiplier;
         P_Bullet.tag = "Enemy_Bullet";
         P_Bullet.layer = 17;
