@@ -547,7 +547,7 @@ public class Enemy_Controller : MonoBehaviour {
         R_Flash_Boss.SetActive(false);
     }
 
-    public void Hit(float D, bool headShot = false)
+    public void Hit(float damage, bool headShot = false)
     {
         // The Dead check keeps a second hit from reporting the kill again.
         if (Dead)
@@ -561,7 +561,7 @@ public class Enemy_Controller : MonoBehaviour {
 
         // The bar shows the health left of the starting health: a 10-damage hit takes 0.1 of a
         // starting 100.
-        healthSprite.fillAmount = (Enemy_Health - D) / Enemy_Start_Health;
+        healthSprite.fillAmount = (Enemy_Health - damage) / Enemy_Start_Health;
 
         // Root motion is off once the enemy has been alerted. A hit then restarts the attack cycle
         // and switches strafers to StandIdle.
@@ -580,9 +580,9 @@ public class Enemy_Controller : MonoBehaviour {
             }
 
         }
-        // At 1 health or less any hit kills, whatever D is.
+        // At 1 health or less any hit kills, whatever damage is.
         if (Enemy_Health > 1f) {
-            Damage(D);
+            Damage(damage);
             if (Enemy_Health <= 0f) {
                 Death(headShot);
                 
@@ -595,9 +595,9 @@ public class Enemy_Controller : MonoBehaviour {
         }
     }
 
-    public void Damage(float D)  {
+    public void Damage(float damage)  {
         print("get damage");
-        Enemy_Health -= D;
+        Enemy_Health -= damage;
     }
 
     public void Death(bool headShot = false)  {
