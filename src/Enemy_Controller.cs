@@ -494,9 +494,9 @@ public class Enemy_Controller : MonoBehaviour {
         R_Bullet.GetComponent<Bullet>().damageValue = damageMultiplier;
         R_Bullet.tag = "Enemy_Bullet";
         R_Bullet.layer = 17;
-        Vector3 D_P = Player.transform.position - R_Bullet.transform.position;
-        D_P = D_P.normalized;
-        R_Bullet.transform.forward = D_P;
+        Vector3 toPlayer = Player.transform.position - R_Bullet.transform.position;
+        toPlayer = toPlayer.normalized;
+        R_Bullet.transform.forward = toPlayer;
         // Invoked by name, so renaming Kill_Flash stops the flash from being hidden; it shows for
         // 0.05 s.
         Invoke("Kill_Flash", .05f);
@@ -512,9 +512,9 @@ public class Enemy_Controller : MonoBehaviour {
         R_Bullet.GetComponent<Bullet>().damageValue = damageMultiplier;
         R_Bullet.tag = "Enemy_Bullet";
         R_Bullet.layer = 17;
-        Vector3 D_P = Player.transform.position - R_Bullet.transform.position;
-        D_P = D_P.normalized;
-        R_Bullet.transform.forward = D_P;
+        Vector3 toPlayer = Player.transform.position - R_Bullet.transform.position;
+        toPlayer = toPlayer.normalized;
+        R_Bullet.transform.forward = toPlayer;
         Invoke("Kill_Flash_Boss", .05f);
     }
 
@@ -529,9 +529,9 @@ public class Enemy_Controller : MonoBehaviour {
         P_Bullet.GetComponent<Bullet>().damageValue = damageMultiplier;
         P_Bullet.tag = "Enemy_Bullet";
         P_Bullet.layer = 17;
-        Vector3 D_P = Player.transform.position - P_Bullet.transform.position;
-        D_P = D_P.normalized;
-        P_Bullet.transform.forward = D_P;
+        Vector3 toPlayer = Player.transform.position - P_Bullet.transform.position;
+        toPlayer = toPlayer.normalized;
+        P_Bullet.transform.forward = toPlayer;
         Invoke("Kill_P_Flash", .05f);
     }
 
