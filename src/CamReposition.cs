@@ -43,7 +43,7 @@ public class CamReposition : MonoBehaviour {
     private float effectDistance = 2;
     private bool IsFire;
     private bool isBack;
-    private Vector3 tempPostion;
+    private Vector3 effectTarget;
     private Vector3 startPos;
     private CameraRig Cam_script;
     private AnimStates AS_script;
@@ -90,16 +90,16 @@ public class CamReposition : MonoBehaviour {
         // Resetting isBack restarts the forward leg even if an earlier kick is still returning.
         isBack = false;
         IsFire=true;
-        tempPostion = startPos + CameraPivot.forward * effectDistance;
+        effectTarget = startPos + CameraPivot.forward * effectDistance;
     }
 
     void FireCameraEffect()
     {
-        tempDistance = Vector3.Distance(CameraPivot.localPosition, tempPostion);
-        CameraPivot.localPosition = Vector3.Lerp(CameraPivot.localPosition, tempPostion, Time.deltaTime * effectSpeed / tempDistance);
+        tempDistance = Vector3.Distance(CameraPivot.localPosition, effectTarget);
+        CameraPivot.localPosition = Vector3.Lerp(CameraPivot.localPosition, effectTarget, Time.deltaTime * effectSpeed / tempDistance);
         // Exact equality is reachable because the final step clamps onto the target. The second
         // leg returns to endPoint and then stops.
-        if (CameraPivot.localPosition == tempPostion)
+        if (CameraPivot.localPosition == effectTarget)
         {
             if (isBack)
             {
@@ -108,7 +108,7 @@ public class CamReposition : MonoBehaviour {
             else
             {
                 isBack = true;
-                tempPostion = endPoint;
+                effectTarget = endPoint;
             }
         }
     }
