@@ -490,13 +490,13 @@ public class Enemy_Controller : MonoBehaviour {
             return;
         }
         R_Flash.SetActive(true);
-        GameObject R_Bullet = (GameObject)Instantiate(Bullet, R_Flash.transform.position, Quaternion.identity);
+        GameObject R_Bullet = Instantiate(Bullet, R_Flash.transform.position, Quaternion.identity);
         R_Bullet.GetComponent<Bullet>().damageValue = damageMultiplier;
         R_Bullet.tag = "Enemy_Bullet";
         R_Bullet.layer = 17;
-        Vector3 D_P = Player.transform.position - R_Bullet.transform.position;
-        D_P = D_P.normalized;
-        R_Bullet.transform.forward = D_P;
+        Vector3 toPlayer = Player.transform.position - R_Bullet.transform.position;
+        toPlayer = toPlayer.normalized;
+        R_Bullet.transform.forward = toPlayer;
         // Invoked by name, so renaming Kill_Flash stops the flash from being hidden; it shows for
         // 0.05 s.
         Invoke("Kill_Flash", .05f);
@@ -508,13 +508,13 @@ public class Enemy_Controller : MonoBehaviour {
         return;
       }
       R_Flash_Boss.SetActive(true);
-        GameObject R_Bullet = (GameObject)Instantiate(Bullet, R_Flash_Boss.transform.position, Quaternion.identity);
+        GameObject R_Bullet = Instantiate(Bullet, R_Flash_Boss.transform.position, Quaternion.identity);
         R_Bullet.GetComponent<Bullet>().damageValue = damageMultiplier;
         R_Bullet.tag = "Enemy_Bullet";
         R_Bullet.layer = 17;
-        Vector3 D_P = Player.transform.position - R_Bullet.transform.position;
-        D_P = D_P.normalized;
-        R_Bullet.transform.forward = D_P;
+        Vector3 toPlayer = Player.transform.position - R_Bullet.transform.position;
+        toPlayer = toPlayer.normalized;
+        R_Bullet.transform.forward = toPlayer;
         Invoke("Kill_Flash_Boss", .05f);
     }
 
@@ -525,13 +525,13 @@ public class Enemy_Controller : MonoBehaviour {
             return;
         }
         P_Flash.SetActive(true);
-        GameObject P_Bullet = (GameObject)Instantiate(Bullet, P_Flash.transform.position, Quaternion.identity);
+        GameObject P_Bullet = Instantiate(Bullet, P_Flash.transform.position, Quaternion.identity);
         P_Bullet.GetComponent<Bullet>().damageValue = damageMultiplier;
         P_Bullet.tag = "Enemy_Bullet";
         P_Bullet.layer = 17;
-        Vector3 D_P = Player.transform.position - P_Bullet.transform.position;
-        D_P = D_P.normalized;
-        P_Bullet.transform.forward = D_P;
+        Vector3 toPlayer = Player.transform.position - P_Bullet.transform.position;
+        toPlayer = toPlayer.normalized;
+        P_Bullet.transform.forward = toPlayer;
         Invoke("Kill_P_Flash", .05f);
     }
 
@@ -547,7 +547,7 @@ public class Enemy_Controller : MonoBehaviour {
         R_Flash_Boss.SetActive(false);
     }
 
-    public void Hit(float D, bool headShot = false)
+    public void Hit(float damage, bool headShot = false)
     {
         // The Dead check keeps a second hit from reporting the kill again.
         if (Dead)
@@ -561,7 +561,7 @@ public class Enemy_Controller : MonoBehaviour {
 
         // The bar shows the health left of the starting health: a 10-damage hit takes 0.1 of a
         // starting 100.
-        healthSprite.fillAmount = (Enemy_Health - D) / Enemy_Start_Health;
+        healthSprite.fillAmount = (Enemy_Health - damage) / Enemy_Start_Health;
 
         // Root motion is off once the enemy has been alerted. A hit then restarts the attack cycle
         // and switches strafers to StandIdle.
@@ -580,9 +580,9 @@ public class Enemy_Controller : MonoBehaviour {
             }
 
         }
-        // At 1 health or less any hit kills, whatever D is.
+        // At 1 health or less any hit kills, whatever damage is.
         if (Enemy_Health > 1f) {
-            Damage(D);
+            Damage(damage);
             if (Enemy_Health <= 0f) {
                 Death(headShot);
                 
@@ -595,9 +595,9 @@ public class Enemy_Controller : MonoBehaviour {
         }
     }
 
-    public void Damage(float D)  {
+    public void Damage(float damage)  {
         print("get damage");
-        Enemy_Health -= D;
+        Enemy_Health -= damage;
     }
 
     public void Death(bool headShot = false)  {
