@@ -498,8 +498,7 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            int tempLevel = Globals.currentLevelNumber + 1;
-            Globals.currentLevelNumber = tempLevel;
+            Globals.currentLevelNumber = Globals.currentLevelNumber + 1;
         }
 
         if (AdsManager.Instance)
