@@ -709,7 +709,7 @@ public class GameController : MonoBehaviour
             {
                 // Each civilian is parented under a random path point, keeping the prefab's local
                 // pose. All civilians share the same path list.
-                GameObject civilian = Instantiate(currentLevel.civilianPrefabs[RandomCivilian], currentLevel.civilianPath[RandomPathPoint], false) as GameObject;
+                GameObject civilian = Instantiate(currentLevel.civilianPrefabs[RandomCivilian], currentLevel.civilianPath[RandomPathPoint], false);
                 civilian.GetComponent<CivilianAIManager>().walkPoints = currentLevel.civilianPath;
                 civilian.SetActive(true);
             }
