@@ -447,8 +447,8 @@ public class RFPSUIController : MonoBehaviour
 
     public void SetTotalCash(int cash)
     {
-        int gold = GetTotalCash() + cash;
-        PlayerPrefs.SetInt("TotalCash", gold);
+        int totalCash = GetTotalCash() + cash;
+        PlayerPrefs.SetInt("TotalCash", totalCash);
     }
 
     private int GetTotalGold()
