@@ -37,12 +37,12 @@ public class TaskUiManager : MonoBehaviour
     }
     private void OnSetupTask(TaskMeta taskMeta)
     {
-        GameObject targetPool = objectPooling.GetPooledObject();
-        targetPool.transform.parent = contentPanel;
-        targetPool.transform.localScale = Vector3.one;
+        GameObject row = objectPooling.GetPooledObject();
+        row.transform.parent = contentPanel;
+        row.transform.localScale = Vector3.one;
 
-        targetPool.GetComponent<SetupTaskUI>().OnSetupTask(taskMeta, TaskUIType.InGame, this);
-        targetPool.SetActive(true);
+        row.GetComponent<SetupTaskUI>().OnSetupTask(taskMeta, TaskUIType.InGame, this);
+        row.SetActive(true);
     }
     private void AddElements()
     {
@@ -62,8 +62,8 @@ public class TaskUiManager : MonoBehaviour
             {
                 break;
             }
-            GameObject pool = contentPanel.GetChild(0).gameObject;
-            objectPooling.ReturnPooledObject(pool);
+            GameObject row = contentPanel.GetChild(0).gameObject;
+            objectPooling.ReturnPooledObject(row);
         }
     }
     public void OnUpdateTaskMeta(int count,Task_Type taskType)
