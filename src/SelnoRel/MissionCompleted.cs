@@ -54,9 +54,9 @@ namespace SelnoRel
             Time.timeScale = 1;
 
         }
-        void activeStars(int index)
+        void activeStars(int count)
         {
-            for (int i = 0; i < index; i++)
+            for (int i = 0; i < count; i++)
             {
                 stars[i].gameObject.SetActive(true);
 
