@@ -401,10 +401,10 @@ public class TDKAI_Brain : MonoBehaviour
 		if (Target)
 		{
 			Vector3 direction = (Target.position) - transform.position;
-			Quaternion direction2 = Quaternion.LookRotation(direction);
-			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, direction2, Time.deltaTime * 2f);
-			direction2.y = 0;
-			direction2.z = 0;
+			Quaternion targetRotation = Quaternion.LookRotation(direction);
+			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, targetRotation, Time.deltaTime * 2f);
+			targetRotation.y = 0;
+			targetRotation.z = 0;
 			TurnY = Vector3.Angle(transform.up, direction);
 			crossY = Vector3.Cross(transform.up, direction);
 			if (!crouchMode && !fireMode)
@@ -429,10 +429,10 @@ public class TDKAI_Brain : MonoBehaviour
 		if (Target)
 		{
 			Vector3 direction = (Target.position) - transform.position;
-			Quaternion direction2 = Quaternion.LookRotation(direction);
-			direction2.x = 0;
-			direction2.z = 0;
-			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, direction2, Time.deltaTime * 2f);
+			Quaternion targetRotation = Quaternion.LookRotation(direction);
+			targetRotation.x = 0;
+			targetRotation.z = 0;
+			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, targetRotation, Time.deltaTime * 2f);
 
 			if (Player.rotation != lookRotation)
 			{
@@ -469,8 +469,8 @@ public class TDKAI_Brain : MonoBehaviour
 			if (instantaneousSpeed > 1)
 			{
 				Vector3 direction = (newPos) - transform.position;
-				Quaternion direction2 = Quaternion.LookRotation(direction);
-				Player.rotation = Quaternion.Lerp(Player.rotation, direction2, Time.deltaTime * turnSpeed);
+				Quaternion moveRotation = Quaternion.LookRotation(direction);
+				Player.rotation = Quaternion.Lerp(Player.rotation, moveRotation, Time.deltaTime * turnSpeed);
 			}
 		}
 		else
@@ -501,10 +501,10 @@ public class TDKAI_Brain : MonoBehaviour
 		if (waypoint)
 		{
 			Vector3 direction = (newPos) - transform.position;
-			Quaternion direction2 = Quaternion.LookRotation(direction);
-			direction2.x = 0;
-			direction2.z = 0;
-			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, direction2, Time.deltaTime * turnSpeed);
+			Quaternion moveRotation = Quaternion.LookRotation(direction);
+			moveRotation.x = 0;
+			moveRotation.z = 0;
+			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, moveRotation, Time.deltaTime * turnSpeed);
 
 			if (instantaneousSpeed > 1)
 			{
