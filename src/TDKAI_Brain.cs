@@ -124,12 +124,12 @@ public class TDKAI_Brain : MonoBehaviour
 		{
 			if (GetComponent<PhotonView>().isMine)
 			{
-				FunctionZone2();
+				RefreshDirectionAndAim();
 			}
 		}
 		else
 		{
-			FunctionZone2();
+			RefreshDirectionAndAim();
 		}
 	}
 
@@ -143,7 +143,7 @@ public class TDKAI_Brain : MonoBehaviour
 		{
 			if (GetComponent<PhotonView>().isMine)
 			{
-				FunctionZone1();
+				RunAI();
 			}
 			else
 			{
@@ -167,11 +167,11 @@ public class TDKAI_Brain : MonoBehaviour
 		}
 		else
 		{
-			FunctionZone1();
+			RunAI();
 		}
 	}
 
-	void FunctionZone2()
+	void RefreshDirectionAndAim()
 	{
 		if (GetComponent<Health>().alive)
 		{
@@ -185,7 +185,7 @@ public class TDKAI_Brain : MonoBehaviour
 	/// are read by RotationFunc and DetectTurnAngle before being refreshed, so those use last
 	/// frame's values.
 	/// </summary>
-	void FunctionZone1()
+	void RunAI()
 	{
 		if (health.alive)
 		{
