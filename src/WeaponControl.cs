@@ -647,8 +647,8 @@ public class WeaponControl : Photon.MonoBehaviour
 
 
         // The muzzle flash is removed after missEffectDestroyTime.
-        GameObject A = Instantiate(MuzzleFlash, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.position, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.rotation);
-        Destroy(A, missEffectDestroyTime);
+        GameObject MuzzleFlashInstance = Instantiate(MuzzleFlash, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.position, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.rotation);
+        Destroy(MuzzleFlashInstance, missEffectDestroyTime);
 
         // Reports every shot fired on the offline path, whether or not the ray hits.
         GameController.Instance.OnUpdateBulletFire(true);
@@ -669,8 +669,8 @@ public class WeaponControl : Photon.MonoBehaviour
             // collider and also fall into the chain that follows.
             if (hit.collider.CompareTag("Enemy") && hit.collider.GetComponent<EnemyDemageManager>())
             {
-                GameObject B = Instantiate(hitEffect, hit.point, transform.rotation);
-                Destroy(B, 0.3f);
+                GameObject HitEffectInstance = Instantiate(hitEffect, hit.point, transform.rotation);
+                Destroy(HitEffectInstance, 0.3f);
                 damage = CurrentGun.GetComponent<WeaponInfo>().Damage;
                 hit.collider.GetComponent<EnemyDemageManager>().ApplyDamage(damage);
 
@@ -687,8 +687,8 @@ public class WeaponControl : Photon.MonoBehaviour
             if (hit.collider.CompareTag("Civilian"))
             {
 
-                GameObject B = Instantiate(hitEffect, hit.point, transform.rotation);
-                Destroy(B, missEffectDestroyTime);
+                GameObject HitEffectInstance = Instantiate(hitEffect, hit.point, transform.rotation);
+                Destroy(HitEffectInstance, missEffectDestroyTime);
 
 
                 if (hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.alive)
@@ -703,8 +703,8 @@ public class WeaponControl : Photon.MonoBehaviour
 
             else if (hit.collider.CompareTag("Head"))
             {
-                GameObject B = Instantiate(hitEffect, hit.point, transform.rotation);
-                Destroy(B, missEffectDestroyTime);
+                GameObject HitEffectInstance = Instantiate(hitEffect, hit.point, transform.rotation);
+                Destroy(HitEffectInstance, missEffectDestroyTime);
 
                 if (hit.collider.gameObject.GetComponent<GetHeadShot>().healthScript.alive)
                 {
@@ -723,8 +723,8 @@ public class WeaponControl : Photon.MonoBehaviour
                 {
 
 
-                    GameObject B = Instantiate(hitEffect, hit.point, transform.rotation);
-                    Destroy(B, missEffectDestroyTime);
+                    GameObject HitEffectInstance = Instantiate(hitEffect, hit.point, transform.rotation);
+                    Destroy(HitEffectInstance, missEffectDestroyTime);
 
 
                     if (hit.collider.gameObject.GetComponent<Hitmark>().HealthScript.alive)
@@ -784,9 +784,9 @@ public class WeaponControl : Photon.MonoBehaviour
                     // Impact effects are offset 0.01 along the surface normal and face outward, so
                     // they sit just in front of the surface rather than inside it. Colliders
                     // without a SurfaceType get the generic miss effect.
-                    GameObject B = Instantiate(missEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
+                    GameObject DecalInstance = Instantiate(missEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
 
-                    Destroy(B, missEffectDestroyTime);
+                    Destroy(DecalInstance, missEffectDestroyTime);
                 }
 
 
@@ -799,48 +799,48 @@ public class WeaponControl : Photon.MonoBehaviour
                     // one effect, and a value outside these six produces none.
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.brick)
                     {
-                        GameObject B = Instantiate(BrickEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
+                        GameObject DecalInstance = Instantiate(BrickEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
 
-                        Destroy(B, missEffectDestroyTime);
+                        Destroy(DecalInstance, missEffectDestroyTime);
 
                     }
 
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.metal)
                     {
 
-                        GameObject B = Instantiate(MetalEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
+                        GameObject DecalInstance = Instantiate(MetalEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
 
-                        Destroy(B, missEffectDestroyTime);
+                        Destroy(DecalInstance, missEffectDestroyTime);
                     }
 
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.wood)
                     {
-                        GameObject B = Instantiate(woodEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
+                        GameObject DecalInstance = Instantiate(woodEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
 
-                        Destroy(B, missEffectDestroyTime);
+                        Destroy(DecalInstance, missEffectDestroyTime);
                     }
 
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.water)
                     {
 
-                        GameObject B = Instantiate(waterEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
+                        GameObject DecalInstance = Instantiate(waterEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
 
-                        Destroy(B, missEffectDestroyTime);
+                        Destroy(DecalInstance, missEffectDestroyTime);
                     }
 
 
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.glass)
                     {
-                        GameObject B = Instantiate(glassEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
+                        GameObject DecalInstance = Instantiate(glassEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
 
-                        Destroy(B, missEffectDestroyTime);
+                        Destroy(DecalInstance, missEffectDestroyTime);
                     }
 
                     if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.dirt)
                     {
-                        GameObject B = Instantiate(dirtEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
+                        GameObject DecalInstance = Instantiate(dirtEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
 
-                        Destroy(B, missEffectDestroyTime);
+                        Destroy(DecalInstance, missEffectDestroyTime);
                     }
 
 
@@ -882,7 +882,7 @@ public class WeaponControl : Photon.MonoBehaviour
             // Network-instantiated objects are spawned by prefab name in group 0, so each effect
             // prefab must be loadable by that name. These objects are not scheduled for
             // destruction here, unlike the offline path.
-            GameObject A = PhotonNetwork.Instantiate(MuzzleFlash.name, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.position, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.rotation, byte.MinValue);
+            GameObject MuzzleFlashInstance = PhotonNetwork.Instantiate(MuzzleFlash.name, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.position, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.rotation, byte.MinValue);
 
 
 
@@ -920,7 +920,7 @@ public class WeaponControl : Photon.MonoBehaviour
 
 
 
-                        GameObject B = PhotonNetwork.Instantiate(hitEffect.name, hit.point, transform.rotation, byte.MinValue);
+                        GameObject HitEffectInstance = PhotonNetwork.Instantiate(hitEffect.name, hit.point, transform.rotation, byte.MinValue);
 
 
 
@@ -961,7 +961,7 @@ public class WeaponControl : Photon.MonoBehaviour
 
                     if (!hit.collider.GetComponent<SurfaceType>())
                     {
-                        GameObject B = PhotonNetwork.Instantiate(missEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                        GameObject DecalInstance = PhotonNetwork.Instantiate(missEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
                     }
 
 
@@ -972,36 +972,36 @@ public class WeaponControl : Photon.MonoBehaviour
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.brick)
                         {
-                            GameObject B = PhotonNetwork.Instantiate(BrickEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(BrickEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
 
                         }
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.metal)
                         {
 
-                            GameObject B = PhotonNetwork.Instantiate(MetalEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(MetalEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
                         }
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.wood)
                         {
-                            GameObject B = PhotonNetwork.Instantiate(woodEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(woodEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
                         }
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.water)
                         {
 
-                            GameObject B = PhotonNetwork.Instantiate(waterEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(waterEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
                         }
 
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.glass)
                         {
-                            GameObject B = PhotonNetwork.Instantiate(glassEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(glassEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
                         }
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.dirt)
                         {
-                            GameObject B = PhotonNetwork.Instantiate(dirtEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(dirtEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
                         }
 
 
