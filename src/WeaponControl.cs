@@ -882,7 +882,7 @@ public class WeaponControl : Photon.MonoBehaviour
             // Network-instantiated objects are spawned by prefab name in group 0, so each effect
             // prefab must be loadable by that name. These objects are not scheduled for
             // destruction here, unlike the offline path.
-            GameObject MuzzleFlashInstance = PhotonNetwork.Instantiate(MuzzleFlash.name, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.position, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.rotation, byte.MinValue);
+            GameObject MuzzleFlashInstance = PhotonNetwork.Instantiate(MuzzleFlash.name, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.position, CurrentGun.GetComponent<WeaponInfo>().bulletspawn.rotation, 0);
 
 
 
@@ -920,7 +920,7 @@ public class WeaponControl : Photon.MonoBehaviour
 
 
 
-                        GameObject HitEffectInstance = PhotonNetwork.Instantiate(hitEffect.name, hit.point, transform.rotation, byte.MinValue);
+                        GameObject HitEffectInstance = PhotonNetwork.Instantiate(hitEffect.name, hit.point, transform.rotation, 0);
 
 
 
@@ -961,7 +961,7 @@ public class WeaponControl : Photon.MonoBehaviour
 
                     if (!hit.collider.GetComponent<SurfaceType>())
                     {
-                        GameObject DecalInstance = PhotonNetwork.Instantiate(missEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                        GameObject DecalInstance = PhotonNetwork.Instantiate(missEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), 0);
                     }
 
 
@@ -972,36 +972,36 @@ public class WeaponControl : Photon.MonoBehaviour
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.brick)
                         {
-                            GameObject DecalInstance = PhotonNetwork.Instantiate(BrickEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(BrickEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), 0);
 
                         }
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.metal)
                         {
 
-                            GameObject DecalInstance = PhotonNetwork.Instantiate(MetalEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(MetalEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), 0);
                         }
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.wood)
                         {
-                            GameObject DecalInstance = PhotonNetwork.Instantiate(woodEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(woodEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), 0);
                         }
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.water)
                         {
 
-                            GameObject DecalInstance = PhotonNetwork.Instantiate(waterEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(waterEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), 0);
                         }
 
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.glass)
                         {
-                            GameObject DecalInstance = PhotonNetwork.Instantiate(glassEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(glassEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), 0);
                         }
 
                         if (hit.collider.GetComponent<SurfaceType>().TypeOfSurface == Surface.dirt)
                         {
-                            GameObject DecalInstance = PhotonNetwork.Instantiate(dirtEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), byte.MinValue);
+                            GameObject DecalInstance = PhotonNetwork.Instantiate(dirtEffect.name, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal), 0);
                         }
 
 
