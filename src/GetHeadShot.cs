@@ -16,11 +16,11 @@ public class GetHeadShot : MonoBehaviour
     {
       
         print("Head shot...");
-        GameObject missileExplo =
+        GameObject effectInstance =
                 Instantiate(headshotEffect, transform, false) as GameObject;
         // The effect is detached so it stays in place if the head moves or is destroyed.
-        missileExplo.transform.parent = null;
-        missileExplo.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+        effectInstance.transform.parent = null;
+        effectInstance.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
         // 1000 damage is meant to kill outright. The true flag marks the damage as a headshot for
         // Health.
         healthScript.Takedamage(1000f, true);
