@@ -17,7 +17,7 @@ public class GetHeadShot : MonoBehaviour
       
         print("Head shot...");
         GameObject effectInstance =
-                Instantiate(headshotEffect, transform, false) as GameObject;
+                Instantiate(headshotEffect, transform, false);
         // The effect is detached so it stays in place if the head moves or is destroyed.
         effectInstance.transform.parent = null;
         effectInstance.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
