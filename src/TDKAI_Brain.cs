@@ -124,12 +124,12 @@ public class TDKAI_Brain : MonoBehaviour
 		{
 			if (GetComponent<PhotonView>().isMine)
 			{
-				FunctionZone2();
+				RefreshDirectionAndAim();
 			}
 		}
 		else
 		{
-			FunctionZone2();
+			RefreshDirectionAndAim();
 		}
 	}
 
@@ -143,7 +143,7 @@ public class TDKAI_Brain : MonoBehaviour
 		{
 			if (GetComponent<PhotonView>().isMine)
 			{
-				FunctionZone1();
+				RunAI();
 			}
 			else
 			{
@@ -167,11 +167,11 @@ public class TDKAI_Brain : MonoBehaviour
 		}
 		else
 		{
-			FunctionZone1();
+			RunAI();
 		}
 	}
 
-	void FunctionZone2()
+	void RefreshDirectionAndAim()
 	{
 		if (GetComponent<Health>().alive)
 		{
@@ -185,7 +185,7 @@ public class TDKAI_Brain : MonoBehaviour
 	/// are read by RotationFunc and DetectTurnAngle before being refreshed, so those use last
 	/// frame's values.
 	/// </summary>
-	void FunctionZone1()
+	void RunAI()
 	{
 		if (health.alive)
 		{
@@ -401,10 +401,10 @@ public class TDKAI_Brain : MonoBehaviour
 		if (Target)
 		{
 			Vector3 direction = (Target.position) - transform.position;
-			Quaternion direction2 = Quaternion.LookRotation(direction);
-			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, direction2, Time.deltaTime * 2f);
-			direction2.y = 0;
-			direction2.z = 0;
+			Quaternion targetRotation = Quaternion.LookRotation(direction);
+			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, targetRotation, Time.deltaTime * 2f);
+			targetRotation.y = 0;
+			targetRotation.z = 0;
 			TurnY = Vector3.Angle(transform.up, direction);
 			crossY = Vector3.Cross(transform.up, direction);
 			if (!crouchMode && !fireMode)
@@ -429,10 +429,10 @@ public class TDKAI_Brain : MonoBehaviour
 		if (Target)
 		{
 			Vector3 direction = (Target.position) - transform.position;
-			Quaternion direction2 = Quaternion.LookRotation(direction);
-			direction2.x = 0;
-			direction2.z = 0;
-			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, direction2, Time.deltaTime * 2f);
+			Quaternion targetRotation = Quaternion.LookRotation(direction);
+			targetRotation.x = 0;
+			targetRotation.z = 0;
+			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, targetRotation, Time.deltaTime * 2f);
 
 			if (Player.rotation != lookRotation)
 			{
@@ -469,8 +469,8 @@ public class TDKAI_Brain : MonoBehaviour
 			if (instantaneousSpeed > 1)
 			{
 				Vector3 direction = (newPos) - transform.position;
-				Quaternion direction2 = Quaternion.LookRotation(direction);
-				Player.rotation = Quaternion.Lerp(Player.rotation, direction2, Time.deltaTime * turnSpeed);
+				Quaternion moveRotation = Quaternion.LookRotation(direction);
+				Player.rotation = Quaternion.Lerp(Player.rotation, moveRotation, Time.deltaTime * turnSpeed);
 			}
 		}
 		else
@@ -501,10 +501,10 @@ public class TDKAI_Brain : MonoBehaviour
 		if (waypoint)
 		{
 			Vector3 direction = (newPos) - transform.position;
-			Quaternion direction2 = Quaternion.LookRotation(direction);
-			direction2.x = 0;
-			direction2.z = 0;
-			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, direction2, Time.deltaTime * turnSpeed);
+			Quaternion moveRotation = Quaternion.LookRotation(direction);
+			moveRotation.x = 0;
+			moveRotation.z = 0;
+			Quaternion lookRotation = Quaternion.Lerp(Player.rotation, moveRotation, Time.deltaTime * turnSpeed);
 
 			if (instantaneousSpeed > 1)
 			{
