@@ -260,7 +260,7 @@ static partial class GameScene
         Make.Button("CoverSidesButton", panel, () => ui.SetCoverButton(true));
         Make.Button("ThirstButton", panel, () => ui.ThirstAlert(true));
         Make.Button("HungerButton", panel, () => ui.HungerAlert(true));
-        Make.Button("AlertsOverButton", panel, () => ui.ThirstAlert(false));
+        Make.Button("AlertsOverButton", panel, () => { ui.ThirstAlert(false); ui.HungerAlert(false); });
     }
 
     static CoverInfo Cover(GameObject parent, string name, float x, float z, EnterType enter)
