@@ -103,6 +103,16 @@ public class LevelTests : GameTest
 
         Assert.Equal("killed : 1", Text("Killed"));
         Assert.Equal("alive : 2", Text("Alive"));
+
+        // Level 5: with both alerts up, ending the thirst alert alone keeps the HUD hidden; the
+        // example's AlertsOverButton ends both and shows it again.
+        Play(5);
+        Click("ThirstButton");
+        Click("HungerButton");
+        RFPSUIController.SharedInstance.ThirstAlert(false);
+        Assert.False(Shown("PlayerHud"));
+        Click("AlertsOverButton");
+        Assert.True(Shown("PlayerHud"));
     }
 
     [Fact]
